@@ -83,7 +83,7 @@ namespace Game
 						position = searchText.IndexOf (key.ToLower ());
 					}
 					if (!name.ToLower ().Equals (key.ToLower ()) && position > -1) {
-						char previousCharacter = Constant.NONE;
+						char previousCharacter = (char) Constant.NONE;
 						if (position > 0 && position < searchText.Length - 1) {
 							previousCharacter = searchText [position - 1];
 						}

@@ -1,11 +1,3 @@
-using static Game.Textbox;
-using static Game.Data;
-using static Game.Util;
-using static Game.Control;
-using static Game.Entity;
-using static Game.Display;
-using static Game.Enumerations;
-using static Game.MonsterSystem;
 
 namespace Game
 {

@@ -1753,7 +1753,7 @@ namespace Game
             }
             else
             {
-                GameUtil.Transition(GameState.zoom, Action.MOTION);
+                GameUtil.Transition(GameState.zoom, GameConstants.ROOM_DEFAULT);
             }
         }
 

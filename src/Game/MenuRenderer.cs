@@ -5,10 +5,10 @@ namespace Game {
         private byte speciesPortrait;
         private byte lastSpecies;
         private long lastFidgetTime;
-        private readonly System.Random random;
+        private readonly global::System.Random random;
 
         public MenuRenderer() {
-            random = new System.Random();
+            random = new global::System.Random();
         }
 
         public void Draw() {

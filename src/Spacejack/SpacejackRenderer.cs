@@ -1,5 +1,4 @@
 using Game;
-using Welbevan;
 using System;
 namespace Game.Spacejack
 {

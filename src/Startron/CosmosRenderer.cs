@@ -382,7 +382,7 @@ namespace Game {
         DrawSystemName(inSystem, ProgramState.screenWidth - 1, 0);
       }
 
-      SdarsDrawUtil.DrawMenu(GameState.panningView ? Sdars.COSMOS_PANNING_CONTEXT_MENU : Sdars.COSMOS_NOT_PANNING_CONTEXT_MENU, 0, ProgramState.screenHeight);
+      SdarsDrawUtil.DrawMenu(GameState.panningView ? Sdars.COSMOS_PANNING_CONTEXT_MENU : Sdars.COSMOS_NOT_PANNING_CONTEXT_MENU, 0, ProgramState.screenHeight, false, false, false);
 
       DrawControlsHelp(19, ProgramState.screenHeight - 3);
 

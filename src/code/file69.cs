@@ -163,8 +163,8 @@ namespace Game
                                     ProgramUtil.Message(ProgramState.language.GetText("meteorLanded"));
                                 }
 
-                                if (System.DistanceBetween(from: randomSystem,
-                                    to: PlayerUtil.GetCurrentSystem()) < 32)
+                                if (System.DistanceBetween(systemA: randomSystem,
+                                    systemB: PlayerUtil.GetCurrentSystem()) < 32)
                                 {
                                     // The player is close by
                                     GameState.headline = ProgramState.language.GetText("eventMeteor") +
@@ -203,10 +203,10 @@ namespace Game
                 }
                 
                 Entity newMaterial = new Entity(name: LanguageUtil.GenerateMaterialName(), type: 5,
-                    subtype: 0, x: random.Next(minValue: 50, maxValue: 210),
-                    z: random.Next(maxValue: 36) * 10);
+                    subType: 0, distance: random.Next(minValue: 50, maxValue: 210),
+                    angle: random.Next(maxValue: 36) * 10);
 
-                SystemUtil.AddEntityToSystem(currentSystem: randomSystem, newEntity: newMaterial);
+                SystemUtil.AddEntityToSystem(system: randomSystem, newEntity: newMaterial);
             }
         }
 

@@ -18,19 +18,19 @@ namespace Game
 					switch (crewMember.condition) {
 						case Constant.CONDITION_HEALTHY:
 						default:
-							crewMember.frame = (short) SpeciesUtil.GetRandomPortrait (crewMember.species);
+							crewMember.frame = SpeciesUtil.GetRandomPortrait (crewMember.species);
 							break;
 						case Constant.CONDITION_DEAD:
-							crewMember.frame = (short) SpeciesUtil.GetDeadPortrait (crewMember.species);
+							crewMember.frame = SpeciesUtil.GetDeadPortrait (crewMember.species);
 							break;
 						case Constant.CONDITION_ILL:
-							crewMember.frame = (short) SpeciesUtil.GetIllPortrait (crewMember.species);
+							crewMember.frame = SpeciesUtil.GetIllPortrait (crewMember.species);
 							break;
 						case Constant.CONDITION_ADDICTED:
-							crewMember.frame = (short) SpeciesUtil.GetAddictedPortrait (crewMember.species);
+							crewMember.frame = SpeciesUtil.GetAddictedPortrait (crewMember.species);
 							break;
 						case Constant.CONDITION_ANGRY:
-							crewMember.frame = (short) SpeciesUtil.GetAngryPortrait (crewMember.species);
+							crewMember.frame = SpeciesUtil.GetAngryPortrait (crewMember.species);
 							break;
 					}
 				}
@@ -358,11 +358,11 @@ namespace Game
 			return 0;
 		}
 
-		public static void SetCrewMemberStatus (CrewMember crewMember, byte condition, string message)
+		public static void SetCrewMemberStatus (CrewMember crewMember, byte condition, string textKey)
 		{
 			crewMember.SetCondition (condition);
-			if (message != null) {
-				ProgramUtil.Message (ProgramState.language.GetText (message, GetName (crewMember)));
+			if (textKey != null) {
+				ProgramUtil.Message (ProgramState.language.GetText (textKey, GetName (crewMember)));
 			}
 		}
 	}

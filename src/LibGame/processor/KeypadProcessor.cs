@@ -3,12 +3,12 @@ namespace Game {
 	class KeypadProcessor {
 		Beeper beeper;
 		Input input;
-		System.Random random;
+		global::System.Random random;
 
 		public KeypadProcessor(Input input, Beeper beeper) {
 			this.input = input;
 			this.beeper = beeper;
-			random = new System.Random();
+			random = new global::System.Random();
 		}
 
 		public void Process() {

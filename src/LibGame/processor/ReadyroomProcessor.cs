@@ -26,7 +26,7 @@ namespace Game {
 						Leave();
 						break;
 					case Constant.ACTIONS_ROOM_GENERAL_MENU_TRANSITION:
-						GameUtil.Transition(GameState.zoom);
+						GameUtil.Transition(GameState.zoom, GameConstants.ROOM_DEFAULT);
 						break;
 				}
 
@@ -37,7 +37,7 @@ namespace Game {
 					if (GameState.destructionSystemOn) {
 						ProgramUtil.Message(ProgramState.language.GetText("cannotLeaveDestructOn"));
 					} else {
-						GameUtil.Transition(GameState.zoom);
+						GameUtil.Transition(GameState.zoom, GameConstants.ROOM_DEFAULT);
 					}
 				}
 			}

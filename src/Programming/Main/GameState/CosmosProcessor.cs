@@ -1,5 +1,4 @@
 using System;
-using Game.Util;
 
 namespace Game {
 	class CosmosProcessor {

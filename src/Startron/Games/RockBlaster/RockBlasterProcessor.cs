@@ -1,6 +1,6 @@
 namespace Game.RockBlaster;
 
-using System;
+using global::System;
 
 internal class RockBlasterProcessor
 {

@@ -1,6 +1,6 @@
 namespace Game.Spacejack;
 
-using System;
+using global::System;
 
 class SpacejackUtil
 {

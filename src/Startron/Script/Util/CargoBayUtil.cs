@@ -19,20 +19,20 @@ internal class CargoBayUtil
     /// <summary>
     /// Adds "1" of the specified resource.
     /// </summary>
-    public static void Give(byte resource)
+    public static void Give(byte tile)
     {
-        Give(resource, 1);
+        Give(tile, 1);
     }
 
     /// <summary>
     /// Adds an amount of the specified resource.
     /// </summary>
-    public static void Give(byte resource, short amount)
+    public static void Give(byte tile, short amount)
     {
         bool found = false;
         for (int a = 0; a < 30 && !found; a++)
         {
-            if (GameState.cargoBay[a, 0] == resource)
+            if (GameState.cargoBay[a, 0] == tile)
             {
                 if (GameState.cargoBay[a, 1] < 32767 - amount)
                 {
@@ -52,7 +52,7 @@ internal class CargoBayUtil
             {
                 if (GameState.cargoBay[a, 0] == 0)
                 {
-                    GameState.cargoBay[a, 0] = resource;
+                    GameState.cargoBay[a, 0] = tile;
                     if (GameState.cargoBay[a, 1] < 32767 - amount)
                     {
                         GameState.cargoBay[a, 1] += amount;
@@ -76,11 +76,11 @@ internal class CargoBayUtil
     /// Returns true if the matching cargo bay slot has space, or if there is a
     /// free cargo bay slot.
     /// </summary>
-    public static bool CanAdd(byte resource)
+    public static bool CanAdd(byte tile)
     {
         for (int a = 0; a < 30; a++)
         {
-            if (GameState.cargoBay[a, 0] == resource || GameState.cargoBay[a, 0] == 0)
+            if (GameState.cargoBay[a, 0] == tile || GameState.cargoBay[a, 0] == 0)
             {
                 if (GameState.cargoBay[a, 1] < 32766)
                 {
@@ -94,27 +94,27 @@ internal class CargoBayUtil
     /// <summary>
     /// Returns whether the specified resource is in the cargo bay.
     /// </summary>
-    public static bool Contains(byte resource)
+    public static bool Contains(byte tile)
     {
-        return GetAmount(resource) > 0;
+        return GetAmount(tile) > 0;
     }
 
     /// <summary>
     /// Removes "1" of the specified resource.
     /// </summary>
-    public static void Take(byte resource)
+    public static void Take(byte tile)
     {
-        Take(resource, 1);
+        Take(tile, 1);
     }
 
     /// <summary>
     /// Removes an amount of the specified resource.
     /// </summary>
-    public static void Take(byte resource, short amount)
+    public static void Take(byte tile, short amount)
     {
         for (int a = 0; a < 30; a++)
         {
-            if (GameState.cargoBay[a, 0] == resource && GameState.cargoBay[a, 1] >= amount)
+            if (GameState.cargoBay[a, 0] == tile && GameState.cargoBay[a, 1] >= amount)
             {
                 GameState.cargoBay[a, 1] -= amount;
                 if (GameState.cargoBay[a, 1] <= 0)
@@ -129,11 +129,11 @@ internal class CargoBayUtil
     /// <summary>
     /// Returns the amount of a specific resource in the cargo bay.
     /// </summary>
-    public static int GetAmount(short resource)
+    public static int GetAmount(short tile)
     {
         for (int a = 0; a < 30; a++)
         {
-            if (GameState.cargoBay[a, 0] == resource)
+            if (GameState.cargoBay[a, 0] == tile)
             {
                 return GameState.cargoBay[a, 1];
             }

@@ -105,7 +105,7 @@ namespace Game {
                 int sleepTime = (int)(ProgramUtil.GetMillis() - startTime);
 
                 if (sleepTime < 15) {
-                    System.Threading.Thread.Sleep(15 - sleepTime);
+                    global::System.Threading.Thread.Sleep(15 - sleepTime);
                 }
             }
         }

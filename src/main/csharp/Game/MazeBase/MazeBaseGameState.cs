@@ -1,4 +1,3 @@
-using Engine.GameState;
 
 namespace Game.MazeBase
 {

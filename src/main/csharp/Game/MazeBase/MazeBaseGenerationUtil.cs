@@ -1,5 +1,4 @@
 using System;
-using Engine.GameState;
 
 namespace Game.MazeBase
 {

@@ -1,4 +1,3 @@
-using Engine.Drawing;
 
 namespace Game.RockBlaster
 {
