@@ -1,0 +1,6 @@
+namespace Game
+{
+    class Map3D
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Game
+{
+    class Face3D
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Game
+{
+    static class ColourCode
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Game
+{
+    class Entity3D
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Game.MazeBase
+{
+    static class MazeBaseUtil
+    {
+    }
+}

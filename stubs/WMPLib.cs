@@ -1,0 +1,4 @@
+namespace WMPLib
+{
+    class WindowsMediaPlayer { }
+}
