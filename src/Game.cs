@@ -121,6 +121,17 @@ namespace Game
         public static byte[] addons = new byte[9];
         public static byte[] collectibles = new byte[16];
         public static byte player3dDirection = 0;
+
+        // Values of player3dDirection, in steps of 45 degrees
+        public const byte DIRECTION_NORTH = 0;
+        public const byte DIRECTION_NORTH_EAST = 1;
+        public const byte DIRECTION_EAST = 2;
+        public const byte DIRECTION_SOUTH_EAST = 3;
+        public const byte DIRECTION_SOUTH = 4;
+        public const byte DIRECTION_SOUTH_WEST = 5;
+        public const byte DIRECTION_WEST = 6;
+        public const byte DIRECTION_NORTH_WEST = 7;
+        public const byte DIRECTION_UNSPECIFIED = 8;
         public static short engineColour = 0;
         public static int cosmosPosX = 0, cosmosPosZ = 0, systemPosX = 0, systemPosZ = 0,
             bodyPosX = 0, bodyPosZ = 0, visitedSystems = 0, rockBlasterHighScore = 0,

@@ -3,6 +3,10 @@ using System;
 namespace Game {
 	class Graphics2D {
 		public static ColouredChar[,] screen;
+
+		// Milliseconds per step of the database intro and fade
+		public const long FRAMERATE_DATABASE_INTRO = 10;
+		public const long FRAMERATE_DATABASE_FADE = 10;
 		
 		////////////////////////////////////////
 		// Set Up

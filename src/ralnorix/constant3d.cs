@@ -17,6 +17,10 @@ namespace Game
 		public const byte VERTICAL_WALL_SHARD_MAX = 200;
 		public const byte SMOOTH_SHIP_ANGLE_AMOUNT = 1;
 
+		// 3D FOG RANGES (walls, floors) OF THE SHIP AND DOCK INTERIORS
+		public const int CAMERA_Y = -40;
+		public const int CAMERA_FOV = 16;
+
 		// 3D GEOMETRIES
 		public const byte GEOMETRY_SOLID = 1;
 		public const byte GEOMETRY_HORIZONTAL = 2;

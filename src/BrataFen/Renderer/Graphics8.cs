@@ -2,5 +2,6 @@ namespace Game
 {
     static class Graphics8
     {
+        public const char DIAMOND = '♦';
     }
 }

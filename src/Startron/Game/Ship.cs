@@ -5,6 +5,9 @@ namespace Game {
 
         private static readonly Random random = new Random();
 
+        // Index of the comms in GameState.shipComponents
+        public const int BROADCASTING_COMMS_EQUIPMENT = Constant.COMPONENT_COMMS;
+
         public bool active;
         public bool warnings;
         public bool markedForBounty;

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 
 namespace Game {
     internal class Transmission {
+        // Fine for destroying a lifeform that was no threat
+        public const int PRIME_DIRECTIVE_3_FINE = 5000;
+
         public bool seen;
 
         public byte frame;

@@ -23,6 +23,15 @@ namespace Game
 
 		static readonly Random random;
 
+		// Values of type
+		public const byte PLANET = Constant.PLANET;
+		public const byte STATION = Constant.STATION;
+		public const byte SALVAGE_YARD = Constant.ENTITY_TYPE_SALVAGE_YARD;
+		public const byte DARK_SHIP = Constant.ENTITY_TYPE_DARK_SHIP;
+
+		// No flag
+		public const byte NONE = Constant.NONE;
+
 		static Entity()
         {
 			random = new Random();

@@ -128,5 +128,33 @@ namespace Game.Spacejack
 
         public static readonly short[] CARD_BACK_COLOURS = { 6, 1, 4, 5 };
         public static readonly short[] TABLE_COLOURS = { 6, 2, 1, 4 };
+
+        public const byte MODE_WIN = 3;
+
+        public const byte PHASE_PLAYER_WALK = PHASE_PLAYERS_ARRIVE;
+        public const byte PHASE_SHUFFLE = PHASE_DECK_SHUFFLE;
+
+        public const int DECK_SIZE = CARDS_IN_DECK;
+        public const int PLAYERS = PLAYER_COUNT;
+        public const int PLAYER = 0;
+        public const int FOLD_SIZE = MAX_HAND_SIZE;
+        public const int START_CARDS = DEAL_COUNT / PLAYER_COUNT;
+        public const int MIN_BET = BET_INCREMENT;
+
+        public const short INTRO_TICKS = INTRO_MOVE_WHOLE_TICKS;
+        public const short INTRO_TICK_MILLIS = INTRO_ANIMATION_TICK;
+        public const short PLAYER_WALK_TICKS = PLAYER_WALK_ANIMATION_TICKS;
+        public const short PLAYER_WALK_TICK_MILLIS = PLAYER_WALK_ANIMATION_TICK;
+        public const short SHUFFLE_TICKS = SHUFFLE_ANIMATION_TICKS;
+        public const short SHUFFLE_TICK_MILLIS = SHUFFLE_ANIMATION_TICK;
+        public const short DEAL_TICK_MILLIS = DEAL_ANIMATION_TICK;
+        public const short CARD_VERTICAL_MOVE_MILLIS = CARD_VERTICAL_MOVE_TICK;
+        public const short CARD_HORIZ_MOVE_MILLIS = CARD_HORIZONTAL_MOVE_TICK;
+        public const short BET_VERTICAL_MOVE_MILLIS = BET_VERTICAL_MOVE_TICK;
+        public const short BET_HORIZ_MOVE_MILLIS = BET_HORIZONTAL_MOVE_TICK;
+
+        // Where a bet moves to: the pot, right of the middle of the table
+        public const short BET_DEST_X = 15;
+        public const short BET_DEST_Y = 19;
     }
 }

@@ -27,6 +27,26 @@ namespace Game.MazeBase
         public static byte state = MazeBaseConstant.STATE_MENU;
 
         /// <summary>
+        /// State for the game menu.
+        /// </summary>
+        public const byte STATE_MENU = MazeBaseConstant.STATE_MENU;
+
+        /// <summary>
+        /// State for actually playing the game.
+        /// </summary>
+        public const byte STATE_GAME = MazeBaseConstant.STATE_GAME;
+
+        /// <summary>
+        /// State when the win screen is shown.
+        /// </summary>
+        public const byte STATE_COMPLETE = MazeBaseConstant.STATE_WIN;
+
+        /// <summary>
+        /// State when the lose screen is shown.
+        /// </summary>
+        public const byte STATE_LOSE = MazeBaseConstant.STATE_LOSE;
+
+        /// <summary>
         /// The position of the sword in the animation.
         /// </summary>
         public static byte swordPosition;
