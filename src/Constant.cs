@@ -154,7 +154,7 @@ namespace Game
 
         // Perspectives, zooms and modes
         public const byte PERSPECTIVE_SCENERY_VIEW = 0;
-        public const byte SCENE_INTERIOR = 1;
+        public const byte SCENE_INTERIOR = PERSPECTIVE_SCENERY_VIEW; // the bridge passes it as the perspective of its overview key
         public const int ZOOM_COSMOS = 1;
         public const int ZOOM_SYSTEM = 100;
         public const int ZOOM_MID = 500;

@@ -11,7 +11,8 @@ namespace Game
         {
             GameState.transientSystemShips = new List<Ship>();
 
-            System system = PlayerUtil.GetCurrentSystem();
+            // no cosmos is loaded yet while a new one is being set up
+            System system = GameState.systems != null ? PlayerUtil.GetCurrentSystem() : null;
 
             for (int i = 0; i < GameState.shipCount; i++)
             {

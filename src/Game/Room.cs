@@ -26,6 +26,6 @@ namespace Game
         public const byte ROOM_FLORA_DEALER = Constant.ROOM_SHOP6;
 
         // The john, reached by the hidden j action
-        public const byte ROOM_EXIT = 0;
+        public const byte ROOM_EXIT = 10;
     }
 }

@@ -18,7 +18,7 @@ namespace Game {
                 if (ProgramState.creditsSplashPosition1 > -ProgramState.midScreenX) {
                     ProgramState.creditsSplashPosition2 = ProgramState.midScreenX;
                     ProgramState.creditsSplashPosition1 -= 4;
-                } else if (ProgramState.creditsSplashPosition1 < -ProgramState.midScreenX) {
+                } else if (ProgramState.creditsSplashPosition1 <= -ProgramState.midScreenX) {
                     if (ProgramState.creditsSplashPosition2 > -ProgramState.midScreenX) {
                         ProgramState.creditsSplashPosition2 -= 8;
                     } else {
