@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using Game;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Startron.Tests
+{
+    /// <summary>
+    /// The game as Program joins it, without the terminal loops: the start sequence once, then a fresh
+    /// save folder and a new Processor for each test, ticked by hand with keys set on the real Input.
+    /// </summary>
+    static class TestGame
+    {
+        public static readonly Input input = new Input();
+        public static readonly Beeper beeper = new Beeper();
+        static Renderer renderer;
+
+        static readonly MethodInfo process = typeof(Processor).GetMethod("Process", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        /// <summary>The start sequence, then an empty temporary folder as the resource path (sav/ and startron.cfg go there).</summary>
+        public static string Start()
+        {
+            if (renderer == null)
+            {
+                renderer = Program.SetUp(input, 130, 60);
+            }
+            string folder = Path.Combine(Path.GetTempPath(), "startron-" + Guid.NewGuid().ToString("N")) + "/";
+            Directory.CreateDirectory(folder);
+            ProgramState.resourcePath = folder;
+            ProgramState.typing = false;
+            ProgramState.keyLock = false;
+            input.Reset();
+            return folder;
+        }
+
+        public static void Tick(Processor processor)
+        {
+            process.Invoke(processor, null);
+        }
+
+        /// <summary>One tick with the key down, then one without, so the next key is not locked out.</summary>
+        public static void Press(Processor processor, Action<Input> key)
+        {
+            key(input);
+            Tick(processor);
+            Tick(processor);
+        }
+
+        /// <summary>Ticks until the condition holds, as the game loop would (15 ms a tick).</summary>
+        public static void TickUntil(Processor processor, Func<bool> condition, int seconds = 60)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                Assert.True(DateTime.Now < end, "timed out");
+                Tick(processor);
+                Thread.Sleep(15);
+            }
+        }
+
+        /// <summary>A new cosmos generated from the main menu (g, then g in the generation window), saved and listed.</summary>
+        public static Processor MenuWithGeneratedCosmos()
+        {
+            Start();
+            ProgramState.mode = ProgramMode.MENU;
+            ProgramState.menuMode = MenuModes.START;
+            Processor processor = new Processor(input, beeper);
+            Press(processor, i => i.gKey = true);
+            Press(processor, i => i.gKey = true);
+            TickUntil(processor, () => File.Exists(CosmosFile()) && WriteUtil.generationThread.Status != TaskStatus.Running && WriteUtil.saveThread.Status != TaskStatus.Running);
+            return processor;
+        }
+
+        /// <summary>The generated cosmos loaded from the list (p, then p on the entry): the game, mode 5.</summary>
+        public static Processor GameInGeneratedCosmos()
+        {
+            Processor processor = MenuWithGeneratedCosmos();
+            Press(processor, i => i.pKey = true);
+            Press(processor, i => i.pKey = true);
+            Assert.Equal(ProgramMode.GAME, ProgramState.mode);
+            return processor;
+        }
+
+        public static string CosmosFile()
+        {
+            return ProgramState.resourcePath + "sav/" + GameState.cosmosName + ".cms";
+        }
+    }
+}
