@@ -71,6 +71,7 @@ namespace Startron.Tests
             ProgramState.menuMode = MenuModes.START;
             Processor processor = new Processor(input, beeper);
             Press(processor, i => i.gKey = true);
+            TickUntil(processor, () => ProgramState.savingTick == 0); // a save just made holds generation back a moment
             Press(processor, i => i.gKey = true);
             TickUntil(processor, () => File.Exists(CosmosFile()) && WriteUtil.generationThread.Status != TaskStatus.Running && WriteUtil.saveThread.Status != TaskStatus.Running);
             return processor;
