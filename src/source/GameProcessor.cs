@@ -224,6 +224,7 @@ namespace Game {
                 WriteUtil.saveThread.Start();
             }
             ProgramState.transitionToMode = 4;
+            ProgramState.menuMode = MenuModes.START; // the list is read again when the player opens it
             ProgramState.mode = 1;
         }
 

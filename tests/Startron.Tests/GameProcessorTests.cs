@@ -20,6 +20,7 @@ namespace Startron.Tests
 
             TestGame.Press(processor, i => i.yKey = true);
             TestGame.TickUntil(processor, () => ProgramState.mode == ProgramMode.MENU);
+            Assert.Equal(MenuModes.START, ProgramState.menuMode);
             Assert.True(File.GetLastWriteTimeUtc(TestGame.CosmosFile()).Year > 2000);
         }
 

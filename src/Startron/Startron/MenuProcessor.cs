@@ -320,6 +320,7 @@ namespace Game
 			{
 				this.beeper.BeepMessage();
 				InitialisationUtil.ResetSettings();
+				ProgramState.optionsModified = true;
 			}
 			if (input.upKey || input.wKey)
 			{
