@@ -82,10 +82,10 @@ namespace Game
 
             switch (keyInfo.Key)
             {
-                case ConsoleKey.A: aKey = true; break;
+                case ConsoleKey.A: if (control) ctrlLeftKey = true; else aKey = true; break;
                 case ConsoleKey.B: bKey = true; break;
                 case ConsoleKey.C: cKey = true; break;
-                case ConsoleKey.D: dKey = true; break;
+                case ConsoleKey.D: if (control) ctrlRightKey = true; else dKey = true; break;
                 case ConsoleKey.E: eKey = true; break;
                 case ConsoleKey.F: fKey = true; break;
                 case ConsoleKey.G: gKey = true; break;
@@ -100,11 +100,11 @@ namespace Game
                 case ConsoleKey.P: pKey = true; break;
                 case ConsoleKey.Q: qKey = true; break;
                 case ConsoleKey.R: rKey = true; break;
-                case ConsoleKey.S: sKey = true; break;
+                case ConsoleKey.S: if (control) ctrlDownKey = true; else sKey = true; break;
                 case ConsoleKey.T: tKey = true; break;
                 case ConsoleKey.U: uKey = true; break;
                 case ConsoleKey.V: vKey = true; break;
-                case ConsoleKey.W: wKey = true; break;
+                case ConsoleKey.W: if (control) ctrlUpKey = true; else wKey = true; break;
                 case ConsoleKey.X: xKey = true; break;
                 case ConsoleKey.Y: yKey = true; break;
                 case ConsoleKey.Z: zKey = true; break;
