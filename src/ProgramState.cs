@@ -44,8 +44,7 @@ namespace Game
         public static int musicTrack = -1, lastMusicTrack = -1;
         public static byte lastMusicMode = 0;
 
-        // splash and menu animation: the splash moves position 1 left by 4 from off screen and stalls if it lands on -midScreenX,
-        // which 257 misses unless midScreenX % 4 == 3
+        // splash and menu animation: the splash moves position 1 left by 4 from off screen
         public static int creditsSplashPosition = 0, creditsSplashPosition1 = 257;
         public static short creditsSplashPosition2 = 0;
         public static int menuMode = 0, menuStarsX = 0, optionsChoice = 0;
