@@ -173,6 +173,9 @@ namespace Game {
 
         private void ProcessGeneralControls(System system, Entity entity) {
             bool isInPirateShip = EntityUtil.IsPirateStation(system, entity);
+            if (ProgramState.typing) {
+                return;
+            }
             if (input.lKey || input.escapeKey) {
 				Leave();
                 if (isInPirateShip && GameState.player3dX > GameConstants.PIRATE_SHIP_AREA_FOR_KILLER

@@ -37,8 +37,8 @@ namespace Game
 
         // Entity and system types
         public const byte TYPE_OUTPOST = Constant.STATION;
-        public const byte TYPE_WHITE_HOLE = 2; // System.type
-        public const byte TYPE_WORMHOLE = Constant.SYSTEM_WORMHOLE;
+        public const byte TYPE_WHITE_HOLE = Constant.SYSTEM_WORMHOLE; // System.type a white hole seed works in
+        public const byte TYPE_WORMHOLE = 2; // System.type it leaves: a white hole
 
         // Database terminal
         public const int DATABASE_CHARACTERS_PER_LINE = 57;
