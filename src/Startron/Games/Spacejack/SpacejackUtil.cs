@@ -239,7 +239,7 @@ class SpacejackUtil
 
                     SpacejackGameState.bets = new int[] { 10, 10, 10, 10 };
 
-                    if (SpacejackGameState.turn == 0)
+                    if (SpacejackGameState.turn == 0 && !SpacejackGameState.folds[0])
                     {
                         GameState.chits -= SpacejackGameState.bet;
                     }
@@ -278,7 +278,7 @@ class SpacejackUtil
 
                     for (var i = 0; i < 4; i++)
                     {
-                        if (totals[i] > 21)
+                        if (totals[i] > 21 || SpacejackGameState.folds[i])
                         {
                             scores[i] = 0;
                         }
@@ -304,16 +304,6 @@ class SpacejackUtil
                         else if (scores[i] == winningScore)
                         {
                             winners[winningPlayers] = i;
-                            winningPlayers++;
-                        }
-                    }
-
-                    winningPlayers = 0;
-
-                    for (var i = 1; i < 4; i++)
-                    {
-                        if (winners[i] == winners[0])
-                        {
                             winningPlayers++;
                         }
                     }
@@ -448,9 +438,10 @@ class SpacejackUtil
 
                     RevealUnfoldedHands();                    
                 }
-                else if (SpacejackGameState.turn == 0)
+                else if (SpacejackGameState.turn == 0 && !SpacejackGameState.folds[0])
                 {
                     SpacejackGameState.bet = SpacejackGameState.lastBet + 5;
+                    GameState.chits -= SpacejackGameState.bet;
                 }
 
                 break;
