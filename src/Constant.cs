@@ -633,10 +633,11 @@ namespace Game
             { 255, 255, 255, 255, 255 },
             { 122, 255, 255, 255, 122 },
         };
+        // The explosion chamber and the resonant injector stand on clear ground: nothing can be built on a conduit
         public static readonly byte[,] SUPER_STRUCTURE_ENERGY_FUNNEL_GROUND = {
             { 254, 254, 254, 254, 254 },
-            { 254, 196, 196, 196, 254 },
-            { 254, 196, 196, 196, 254 },
+            { 254, 196, 196, 254, 254 },
+            { 254, 196, 254, 196, 254 },
             { 254, 196, 196, 196, 254 },
             { 254, 254, 254, 254, 254 },
         };

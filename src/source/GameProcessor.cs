@@ -331,6 +331,15 @@ namespace Game {
                     GameState.lerpedGalaxyAngle += 360.0f;
                 }
 
+                // The turning pulsars, worms and wormholes, and the shimmer sweeping across metal tiles
+                GameState.pulsarAngle = (GameState.pulsarAngle + 2.0f) % 360.0f;
+                GameState.wormAngle = (GameState.wormAngle + 10.0f) % 360.0f;
+                GameState.wormholeAngle = (GameState.wormholeAngle + 2.0f) % 360.0f;
+                GameState.shimmer++;
+                if (GameState.shimmer * 2 > ProgramState.screenWidth + ProgramState.screenHeight) {
+                    GameState.shimmer = 0;
+                }
+
                 lastEffectsUpdate = currentTime;
             }
         }

@@ -626,7 +626,7 @@ namespace Game
             {
                 var tempSign = GameState.signs[i];
 
-                if (tempSign != null && tempSign.x == x && tempSign.z == z)
+                if (tempSign != null && tempSign.systemIndex == GameState.inSystem && tempSign.entityIndex == GameState.inEntity && tempSign.x == x && tempSign.z == z)
                 {
                     existingSignIndex = i;
                 }
@@ -1717,6 +1717,7 @@ namespace Game
             if (!ProgramState.typing && !ProgramState.keyLock)
             {
                 Sdars.availableActions[119] = false;
+                Sdars.availableActions[120] = false;
 
                 if (system.entities.Length != 0)
                 {
