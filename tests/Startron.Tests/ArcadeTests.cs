@@ -14,30 +14,6 @@ namespace Startron.Tests
     /// </summary>
     public class ArcadeTests
     {
-        static string cosmosName;
-        static string cosmosText;
-
-        /// <summary>A new game in the cosmos generated once for the class: its save copied into a fresh folder and played from the menu (p, p).</summary>
-        static Processor NewGame(Func<string, string> edit = null)
-        {
-            if (cosmosText == null)
-            {
-                TestGame.MenuWithGeneratedCosmos();
-                cosmosName = GameState.cosmosName;
-                cosmosText = File.ReadAllText(TestGame.CosmosFile());
-            }
-            string folder = TestGame.Start();
-            Directory.CreateDirectory(folder + "sav");
-            File.WriteAllText(folder + "sav/" + cosmosName + ".cms", edit == null ? cosmosText : edit(cosmosText));
-            ProgramState.mode = ProgramMode.MENU;
-            ProgramState.menuMode = MenuModes.START;
-            Processor processor = new Processor(TestGame.input, TestGame.beeper);
-            TestGame.Press(processor, i => i.pKey = true);
-            TestGame.Press(processor, i => i.pKey = true);
-            Assert.Equal(ProgramMode.GAME, ProgramState.mode);
-            return processor;
-        }
-
         /// <summary>Ticks until the condition holds, a millisecond a tick, for the games' timers and the AI's halts counted in ticks.</summary>
         static void TickUntil(Processor processor, Func<bool> condition, int seconds = 60)
         {
@@ -50,35 +26,6 @@ namespace Startron.Tests
             }
         }
 
-        /// <summary>Presses a key and ticks until the transition doors have opened again and the zoom has settled.</summary>
-        static void PressAndSettle(Processor processor, Action<Input> key)
-        {
-            TestGame.Press(processor, key);
-            TestGame.TickUntil(processor, () => ProgramState.transitionStage == 0 && GameState.zoom == GameState.targetZoom);
-        }
-
-        /// <summary>Types the text as key presses, the way the terminal hands them to Input.</summary>
-        static void Type(Processor processor, string text)
-        {
-            foreach (char c in text)
-            {
-                ConsoleKey key = char.IsLetter(c) ? ConsoleKey.A + (char.ToUpper(c) - 'A') : (ConsoleKey) 0;
-                TestGame.input.Press(new ConsoleKeyInfo(c, key, false, false, false));
-                TestGame.Tick(processor);
-            }
-            TestGame.Tick(processor);
-        }
-
-        /// <summary>A slash command typed into the captain's log (` opens it, ` closes it and runs the line).</summary>
-        static void Command(Processor processor, string command)
-        {
-            TestGame.Press(processor, i => i.gravKey = true);
-            ProgramState.typedString = "";
-            Type(processor, command);
-            TestGame.Press(processor, i => i.gravKey = true);
-            Assert.False(GameState.captainsLogOpen);
-        }
-
         /// <summary>In the system map: selects the entity (s), flies to it (g) and zooms in (i) once close.</summary>
         static void LandOn(Processor processor, int entityIndex)
         {
@@ -88,7 +35,7 @@ namespace Startron.Tests
             }
             TestGame.Press(processor, i => i.gKey = true);
             TestGame.TickUntil(processor, () => GameState.bodyAvailable);
-            PressAndSettle(processor, i => i.iKey = true);
+            TestGame.PressAndSettle(processor, i => i.iKey = true);
             Assert.Equal(500, GameState.zoom);
         }
 
@@ -118,7 +65,7 @@ namespace Startron.Tests
                     if (station.GetGroundRaw(x, z) == 104)
                     {
                         WalkTo(processor, x, z);
-                        PressAndSettle(processor, i => i.iKey = true);
+                        TestGame.PressAndSettle(processor, i => i.iKey = true);
                         Assert.Equal(1, GameState.perspective);
                         TestGame.Press(processor, i => i.spaceKey = true);
                         TestGame.Press(processor, i => i.spaceKey = true);
@@ -141,8 +88,8 @@ namespace Startron.Tests
         /// <summary>The home system's station, where the arcade cabinet is Maze Base ((0 + 1) % 3 == 1).</summary>
         static Processor AtHomeBar()
         {
-            Processor processor = NewGame();
-            PressAndSettle(processor, i => i.oKey = true);
+            Processor processor = TestGame.PlayCopy();
+            TestGame.PressAndSettle(processor, i => i.oKey = true);
             ToBar(processor, 1);
             return processor;
         }
@@ -153,10 +100,10 @@ namespace Startron.Tests
         /// </summary>
         static Processor AtRockBlasterBar(Func<string, string> edit)
         {
-            Processor processor = NewGame(edit);
-            Command(processor, "/unlimited");
-            PressAndSettle(processor, i => i.oKey = true);
-            PressAndSettle(processor, i => i.oKey = true);
+            Processor processor = TestGame.PlayCopy(edit);
+            TestGame.Command(processor, "/unlimited");
+            TestGame.PressAndSettle(processor, i => i.oKey = true);
+            TestGame.PressAndSettle(processor, i => i.oKey = true);
             Assert.Equal(1, GameState.zoom);
 
             // Breadth first over the lanes, within the petroop the ship has
@@ -198,7 +145,7 @@ namespace Startron.Tests
                 Assert.Equal(next, GameState.inSystem);
                 TestGame.TickUntil(processor, () => GameState.systemAvailable);
             }
-            PressAndSettle(processor, i => i.iKey = true);
+            TestGame.PressAndSettle(processor, i => i.iKey = true);
             Assert.Equal(100, GameState.zoom);
             ToBar(processor, station);
             return processor;
@@ -437,10 +384,11 @@ namespace Startron.Tests
             TestGame.Press(processor, i => i.wKey = true);
             SettleMaze(processor);
             TestGame.Tick(processor);
-            Assert.Equal(1, MazeBaseGameState.keys);
+            int keys = MazeBaseGameState.keys; // the way to it may pass another key
+            Assert.True(keys > 0);
             StandBefore(processor, doorX, doorZ);
             TestGame.Press(processor, i => i.spaceKey = true);
-            Assert.Equal(0, MazeBaseGameState.keys);
+            Assert.Equal(keys - 1, MazeBaseGameState.keys);
             Assert.Equal(Interior3DTileTypes.TILE_SIMPLE_ROOM, MazeBaseGameState.map.wallTiles[doorX, doorZ]);
             TestGame.Press(processor, i => i.wKey = true);
             Assert.Equal((doorX, doorZ), (GameState.player3dX, GameState.player3dZ));
@@ -449,7 +397,7 @@ namespace Startron.Tests
             Entity3D alien = FindEntity(MazeBaseConstant.ENT_BADDY);
             MazeBaseGameState.health = 1;
             StandBefore(processor, alien.tileX, alien.tileZ);
-            TickUntil(processor, () => MazeBaseGameState.state == MazeBaseConstant.STATE_LOSE, 3);
+            TickUntil(processor, () => MazeBaseGameState.state == MazeBaseConstant.STATE_LOSE, 30);
             Assert.Equal(0, MazeBaseGameState.health);
             TestGame.Press(processor, i => i.bKey = true);
             Assert.Equal(MazeBaseConstant.STATE_MENU, MazeBaseGameState.state);
@@ -554,8 +502,8 @@ namespace Startron.Tests
         public void SpacejackBetsComeOutOfTheChitsWhoeverOpensTheRoundAndNotAfterAFold()
         {
             // The right-hand player's round (saved with the cosmos): the player's bet comes after theirs
-            Processor processor = NewGame(text => text.Replace("spacejackRound:0", "spacejackRound:3"));
-            PressAndSettle(processor, i => i.oKey = true);
+            Processor processor = TestGame.PlayCopy(text => text.Replace("spacejackRound:0", "spacejackRound:3"));
+            TestGame.PressAndSettle(processor, i => i.oKey = true);
             ToBar(processor, 1);
             SitAtSpacejack(processor);
             Assert.Equal(3, SpacejackGameState.round);

@@ -13,30 +13,6 @@ namespace Startron.Tests
     /// </summary>
     public class OverviewTests
     {
-        static string cosmosName;
-        static string cosmosText;
-
-        /// <summary>A new game in the cosmos generated once for the class: its save copied into a fresh folder and played from the menu (p, p).</summary>
-        static Processor NewGame()
-        {
-            if (cosmosText == null)
-            {
-                TestGame.MenuWithGeneratedCosmos();
-                cosmosName = GameState.cosmosName;
-                cosmosText = File.ReadAllText(TestGame.CosmosFile());
-            }
-            string folder = TestGame.Start();
-            Directory.CreateDirectory(folder + "sav");
-            File.WriteAllText(folder + "sav/" + cosmosName + ".cms", cosmosText);
-            ProgramState.mode = ProgramMode.MENU;
-            ProgramState.menuMode = MenuModes.START;
-            Processor processor = new Processor(TestGame.input, TestGame.beeper);
-            TestGame.Press(processor, i => i.pKey = true);
-            TestGame.Press(processor, i => i.pKey = true);
-            Assert.Equal(ProgramMode.GAME, ProgramState.mode);
-            return processor;
-        }
-
         static GameRenderer gameRenderer;
         static CutsceneRenderer cutsceneRenderer;
 
@@ -72,13 +48,6 @@ namespace Startron.Tests
             return text.ToString();
         }
 
-        /// <summary>Presses a key and ticks until the transition doors have opened again and the zoom has settled.</summary>
-        static void PressAndSettle(Processor processor, Action<Input> key)
-        {
-            TestGame.Press(processor, key);
-            TestGame.TickUntil(processor, () => ProgramState.transitionStage == 0 && GameState.zoom == GameState.targetZoom);
-        }
-
         /// <summary>The story's first transmission, sent one cosmos second after the clock reaches ten.</summary>
         static void WaitForFirstTransmission(Processor processor)
         {
@@ -98,9 +67,9 @@ namespace Startron.Tests
         /// <summary>From a body's surface: zooms out (o), flies to the entity and zooms in (i) to its surface.</summary>
         static void LandOn(Processor processor, int entityIndex)
         {
-            PressAndSettle(processor, i => i.oKey = true);
+            TestGame.PressAndSettle(processor, i => i.oKey = true);
             FlyTo(processor, entityIndex);
-            PressAndSettle(processor, i => i.iKey = true);
+            TestGame.PressAndSettle(processor, i => i.iKey = true);
             Assert.Equal(500, GameState.zoom);
         }
 
@@ -218,36 +187,13 @@ namespace Startron.Tests
         /// <summary>In the cargo bay (c): moves the cursor to the resource, tracks it (k) and returns to the overview (v).</summary>
         static void TrackCargo(Processor processor, byte resource)
         {
-            PressAndSettle(processor, i => i.cKey = true);
+            TestGame.PressAndSettle(processor, i => i.cKey = true);
             Assert.Equal(14, GameState.room);
             PressUntil(processor, i => i.dKey = true, () => GameState.cargoChoice == CargoBayUtil.GetBay(resource));
             TestGame.Press(processor, i => i.kKey = true);
             Assert.Equal(resource, GameState.trackCargo);
-            PressAndSettle(processor, i => i.vKey = true);
+            TestGame.PressAndSettle(processor, i => i.vKey = true);
             Assert.Equal(0, GameState.perspective);
-        }
-
-        /// <summary>Types the text as key presses, the way the terminal hands them to Input.</summary>
-        static void Type(Processor processor, string text)
-        {
-            foreach (char c in text)
-            {
-                ConsoleKey key = char.IsLetter(c) ? ConsoleKey.A + (char.ToUpper(c) - 'A') : c == ' ' ? ConsoleKey.Spacebar : (ConsoleKey) 0;
-                TestGame.input.Press(new ConsoleKeyInfo(c, key, char.IsUpper(c), false, false));
-                TestGame.Tick(processor);
-            }
-            TestGame.Tick(processor);
-        }
-
-        /// <summary>A slash command typed into the captain's log (` opens it, ` closes it and runs the line).</summary>
-        static void Command(Processor processor, string command)
-        {
-            TestGame.Press(processor, i => i.gravKey = true);
-            Assert.True(GameState.captainsLogOpen);
-            ProgramState.typedString = "";
-            Type(processor, command);
-            TestGame.Press(processor, i => i.gravKey = true);
-            Assert.False(GameState.captainsLogOpen);
         }
 
         /// <summary>Ctrl+up or Ctrl+down in the build menu until the template for the tile is chosen.</summary>
@@ -259,11 +205,11 @@ namespace Startron.Tests
         [Fact]
         public void FlyingBetweenSystemsSpendsPetroopAndIsRefusedWithoutAndPanningSearchesByName()
         {
-            Processor processor = NewGame();
-            PressAndSettle(processor, i => i.oKey = true);
+            Processor processor = TestGame.PlayCopy();
+            TestGame.PressAndSettle(processor, i => i.oKey = true);
             Assert.Equal(100, GameState.zoom);
             WaitForFirstTransmission(processor);
-            PressAndSettle(processor, i => i.oKey = true);
+            TestGame.PressAndSettle(processor, i => i.oKey = true);
             Assert.Equal(1, GameState.zoom);
 
             // To the nearest linked system
@@ -304,7 +250,7 @@ namespace Startron.Tests
             TestGame.Press(processor, i => i.pKey = true);
             Assert.True(GameState.panningView);
             TestGame.Press(processor, i => i.hKey = true);
-            Type(processor, home.name.Substring(0, home.name.Length - 1));
+            TestGame.Type(processor, home.name.Substring(0, home.name.Length - 1));
             string screen = Draw();
             Assert.Contains(ProgramState.language.GetText("searchingSystem"), screen);
             Assert.Contains(home.name.Substring(0, home.name.Length - 1), screen);
@@ -319,7 +265,7 @@ namespace Startron.Tests
             TestGame.Press(processor, i => i.pKey = true);
             Assert.False(GameState.panningView);
 
-            PressAndSettle(processor, i => i.iKey = true);
+            TestGame.PressAndSettle(processor, i => i.iKey = true);
             Assert.Equal(100, GameState.zoom);
             Assert.True(there.visited);
         }
@@ -327,7 +273,7 @@ namespace Startron.Tests
         [Fact]
         public void WorkingABodysSurfaceMinesBeamsCollectsAndDeconstructsButNotOnTheHomeworld()
         {
-            Processor processor = NewGame();
+            Processor processor = TestGame.PlayCopy();
             TestGame.Press(processor, i => i.uKey = true);
             Assert.False(GameState.buildMenuOpen);
             TestGame.Press(processor, i => i.mKey = true);
@@ -398,7 +344,7 @@ namespace Startron.Tests
         [Fact]
         public void BuildingAMineWithPowerAndAWorkerProducesOreIntoItsYardUntilToggledOff()
         {
-            Processor processor = NewGame();
+            Processor processor = TestGame.PlayCopy();
             Assert.True(FindMineSite(out int entityIndex, out int x, out int z, out int dx, out int dz));
             LandOn(processor, entityIndex);
             Entity body = GameState.systems[0].entities[entityIndex];
@@ -449,7 +395,7 @@ namespace Startron.Tests
         [Fact]
         public void SignsArePlacedFromThePromptAndRemovedOnlyOnTheBodyTheyStandOn()
         {
-            Processor processor = NewGame();
+            Processor processor = TestGame.PlayCopy();
             WalkTo(processor, 20, 10);
             int signs = GameState.signCount;
 
@@ -459,14 +405,14 @@ namespace Startron.Tests
             TestGame.Press(processor, i => i.enterKey = true);
             Assert.False(GameState.placingSign || ProgramState.typing);
             TestGame.Press(processor, i => i.hKey = true);
-            Type(processor, "Nope");
+            TestGame.Type(processor, "Nope");
             Assert.Contains("Nope", Draw());
             TestGame.Press(processor, i => i.escapeKey = true);
             Assert.False(GameState.placingSign || ProgramState.typing);
             Assert.Equal(signs, GameState.signCount);
 
             TestGame.Press(processor, i => i.hKey = true);
-            Type(processor, "Home, sweet");
+            TestGame.Type(processor, "Home, sweet");
             TestGame.Press(processor, i => i.enterKey = true);
             Assert.Equal(signs + 1, GameState.signCount);
             Sign sign = GameState.signs[signs];
@@ -483,7 +429,7 @@ namespace Startron.Tests
             WalkTo(processor, 20, 10);
             TestGame.Press(processor, i => i.hKey = true);
             Assert.True(GameState.placingSign);
-            Type(processor, "Away");
+            TestGame.Type(processor, "Away");
             TestGame.Press(processor, i => i.enterKey = true);
             Assert.Equal(signs + 2, GameState.signCount);
             Assert.Equal("Home, sweet", GameState.signs[signs].text);
@@ -498,8 +444,8 @@ namespace Startron.Tests
         [Fact]
         public void ExploringASystemSelectsFlagsPansLandsAndReachesTheCosmosOnlyOnceATransmissionExists()
         {
-            Processor processor = NewGame();
-            PressAndSettle(processor, i => i.oKey = true);
+            Processor processor = TestGame.PlayCopy();
+            TestGame.PressAndSettle(processor, i => i.oKey = true);
             Assert.Equal(100, GameState.zoom);
             Game.System home = GameState.systems[0];
 
@@ -531,21 +477,21 @@ namespace Startron.Tests
             if (ship > -1)
             {
                 FlyTo(processor, ship);
-                PressAndSettle(processor, i => i.iKey = true);
+                TestGame.PressAndSettle(processor, i => i.iKey = true);
                 Assert.Equal((1, 13, 1), (GameState.perspective, GameState.room, GameState.bridgeInterface));
-                PressAndSettle(processor, i => i.vKey = true);
+                TestGame.PressAndSettle(processor, i => i.vKey = true);
                 Assert.Equal(0, GameState.perspective);
             }
 
             Assert.True(FindMineSite(out int body, out _, out _, out _, out _));
             FlyTo(processor, body);
-            PressAndSettle(processor, i => i.iKey = true);
+            TestGame.PressAndSettle(processor, i => i.iKey = true);
             Assert.Equal(500, GameState.zoom);
             Assert.Equal(body, GameState.inEntity);
 
-            PressAndSettle(processor, i => i.oKey = true);
+            TestGame.PressAndSettle(processor, i => i.oKey = true);
             WaitForFirstTransmission(processor);
-            PressAndSettle(processor, i => i.oKey = true);
+            TestGame.PressAndSettle(processor, i => i.oKey = true);
             Assert.Equal(1, GameState.zoom);
             Assert.Equal((home.x, home.z), (GameState.cosmosPosX, GameState.cosmosPosZ));
             Assert.Equal(ProgramState.language.GetText("petroopUsage"), TransmissionUtil.GetCurrent().text);
@@ -574,21 +520,21 @@ namespace Startron.Tests
         [Fact]
         public void WormholesTakeTheWormHolerAndANipperBarAndWhiteHolesDarkenstone()
         {
-            Processor processor = NewGame();
-            PressAndSettle(processor, i => i.oKey = true);
+            Processor processor = TestGame.PlayCopy();
+            TestGame.PressAndSettle(processor, i => i.oKey = true);
             WaitForFirstTransmission(processor);
-            PressAndSettle(processor, i => i.oKey = true);
+            TestGame.PressAndSettle(processor, i => i.oKey = true);
             int wormhole = Array.FindIndex(GameState.systems, s => s != null && s.type == 3);
             ParkAt(processor, wormhole);
 
             TestGame.Press(processor, i => i.hKey = true);
             Assert.Equal(wormhole, GameState.inSystem);
-            Command(processor, "/iddqd");
+            TestGame.Command(processor, "/iddqd");
             TestGame.Press(processor, i => i.hKey = true);
             Assert.Equal(wormhole, GameState.inSystem);
             Assert.Equal(ProgramState.language.GetText("warnWormholedNoNipperBar"), ProgramState.warning);
 
-            Command(processor, "/give 39 2");
+            TestGame.Command(processor, "/give 39 2");
             long chits = GameState.chits;
             int next = CosmosUtil.GetNextWormhole(wormhole);
             TestGame.Press(processor, i => i.hKey = true);
@@ -602,7 +548,7 @@ namespace Startron.Tests
 
             // From the system map the ship flies into the wormhole's centre and comes out at the next one
             TestGame.TickUntil(processor, () => GameState.systemAvailable);
-            PressAndSettle(processor, i => i.iKey = true);
+            TestGame.PressAndSettle(processor, i => i.iKey = true);
             int after = CosmosUtil.GetNextWormhole(next);
             TestGame.Press(processor, i => i.hKey = true);
             Assert.Equal(after, GameState.wormholeTargetSystem);
@@ -611,12 +557,12 @@ namespace Startron.Tests
             Assert.Equal(0, CargoBayUtil.GetAmount(39));
             Assert.Equal(chits + 10000, GameState.chits);
 
-            PressAndSettle(processor, i => i.oKey = true);
+            TestGame.PressAndSettle(processor, i => i.oKey = true);
             int whiteHole = Array.FindIndex(GameState.systems, s => s != null && s.type == 2);
             ParkAt(processor, whiteHole);
             TestGame.Press(processor, i => i.hKey = true);
             Assert.Equal(whiteHole, GameState.inSystem);
-            Command(processor, "/give 230");
+            TestGame.Command(processor, "/give 230");
             TestGame.Press(processor, i => i.hKey = true);
             Assert.Equal(whiteHole, GameState.wormholedFromSystem);
             Assert.Equal((GameState.systems[GameState.inSystem].x, GameState.systems[GameState.inSystem].z), (GameState.cosmosPosX, GameState.cosmosPosZ));
@@ -625,7 +571,7 @@ namespace Startron.Tests
         [Fact]
         public void ThePetroopPumpOnTheHomeworldSellsPetroopForChitsUpToTheTank()
         {
-            Processor processor = NewGame();
+            Processor processor = TestGame.PlayCopy();
             Entity home = PlayerUtil.GetCurrentEntity();
             int pumpX = -1, pumpZ = -1;
             for (int x = 0; x < home.GetWidth(); x++)
@@ -667,9 +613,9 @@ namespace Startron.Tests
         [Fact]
         public void TheShipFactoryFormedFromItsPatternCommissionsShipsAndInstallsAddons()
         {
-            Processor processor = NewGame();
-            Command(processor, "/give 132 10");
-            Command(processor, "/give 135 10");
+            Processor processor = TestGame.PlayCopy();
+            TestGame.Command(processor, "/give 132 10");
+            TestGame.Command(processor, "/give 135 10");
             Assert.True(FindClearSquare(3, out int entityIndex, out int x, out int z));
             LandOn(processor, entityIndex);
             Entity body = PlayerUtil.GetCurrentEntity();
@@ -711,7 +657,7 @@ namespace Startron.Tests
             TestGame.Press(processor, i => i.downKey = true);
             TestGame.Press(processor, i => i.spaceKey = true);
             Assert.Equal(ProgramState.language.GetText("purchaseAddon"), ProgramState.warning);
-            Command(processor, "/give 145");
+            TestGame.Command(processor, "/give 145");
             TestGame.Press(processor, i => i.spaceKey = true);
             Assert.True(AttributeUtil.Contains(GameState.addons, 145));
             Assert.Equal(0, CargoBayUtil.GetAmount(145));
@@ -722,12 +668,12 @@ namespace Startron.Tests
         [Fact]
         public void TheEnergyFunnelFormedFromItsPatternIsChargedWithACutsceneAimedAndFired()
         {
-            Processor processor = NewGame();
-            Command(processor, "/give 136 40");
-            Command(processor, "/give 135 30");
-            Command(processor, "/give 131 2");
-            Command(processor, "/give 130 2");
-            Command(processor, "/give 144 2");
+            Processor processor = TestGame.PlayCopy();
+            TestGame.Command(processor, "/give 136 40");
+            TestGame.Command(processor, "/give 135 30");
+            TestGame.Command(processor, "/give 131 2");
+            TestGame.Command(processor, "/give 130 2");
+            TestGame.Command(processor, "/give 144 2");
             Assert.True(FindClearSquare(5, out int entityIndex, out int x, out int z));
             LandOn(processor, entityIndex);
             Entity body = PlayerUtil.GetCurrentEntity();
@@ -781,7 +727,7 @@ namespace Startron.Tests
             if (empty != null)
             {
                 TestGame.Press(processor, i => i.hKey = true);
-                Type(processor, empty.name);
+                TestGame.Type(processor, empty.name);
                 TestGame.Press(processor, i => i.enterKey = true);
                 Assert.Same(empty, GameState.systems[GameState.energyFunnelAimSystem]);
                 TestGame.Press(processor, i => i.iKey = true);
@@ -796,7 +742,7 @@ namespace Startron.Tests
             // Aimed by name at another system, zoomed into it, an entity chosen and fired upon
             Game.System target = GameState.systems.First(e => e != null && e.entities.Any(n => n != null) && e != system && GameState.systems.Count(o => o != null && o.name == e.name) == 1);
             TestGame.Press(processor, i => i.hKey = true);
-            Type(processor, target.name);
+            TestGame.Type(processor, target.name);
             TestGame.Press(processor, i => i.enterKey = true);
             Assert.Same(target, GameState.systems[GameState.energyFunnelAimSystem]);
             TestGame.Press(processor, i => i.iKey = true);
@@ -815,9 +761,9 @@ namespace Startron.Tests
         [Fact]
         public void TheTerraformerFormedFromItsPatternChangesTheBodysSettingAndToggles()
         {
-            Processor processor = NewGame();
-            Command(processor, "/give 139 16");
-            Command(processor, "/give 96 10");
+            Processor processor = TestGame.PlayCopy();
+            TestGame.Command(processor, "/give 139 16");
+            TestGame.Command(processor, "/give 96 10");
             Assert.True(FindClearSquare(5, out int entityIndex, out int x, out int z));
             LandOn(processor, entityIndex);
             Entity body = PlayerUtil.GetCurrentEntity();
@@ -862,7 +808,7 @@ namespace Startron.Tests
         [Fact]
         public void TheRgOrbPlaysItsCutsceneAndGivesAPlanetSeedAndTheVersePortalTakesTheShipToSystem255()
         {
-            Processor processor = NewGame();
+            Processor processor = TestGame.PlayCopy();
             int entityIndex = HomeBodies().First(i => GameState.systems[0].entities[i].type != 12);
             Entity body = GameState.systems[0].entities[entityIndex];
             // Set-up: the orb revealed at the centre of the sanctuary, and a verse portal beside it
@@ -886,7 +832,7 @@ namespace Startron.Tests
             WalkTo(processor, 34, 16);
             TestGame.Press(processor, i => i.iKey = true);
             Assert.Equal(0, GameState.inSystem);
-            Command(processor, "/give 230");
+            TestGame.Command(processor, "/give 230");
             CrewUtil.Add(10, Constant.POSITION_PASSENGER);
             TestGame.Press(processor, i => i.iKey = true);
             Assert.Equal((255, 0), (GameState.inSystem, GameState.inEntity));
@@ -898,7 +844,7 @@ namespace Startron.Tests
         [Fact]
         public void PulsarsWormholesAndTheShimmerTurnWhileTheGameRuns()
         {
-            Processor processor = NewGame();
+            Processor processor = TestGame.PlayCopy();
             (float, float, float, int) start = (GameState.pulsarAngle, GameState.wormAngle, GameState.wormholeAngle, GameState.shimmer);
             TestGame.TickUntil(processor, () => GameState.pulsarAngle != start.Item1 && GameState.wormAngle != start.Item2 && GameState.wormholeAngle != start.Item3 && GameState.shimmer != start.Item4, 2);
         }

@@ -11,34 +11,6 @@ namespace Startron.Tests
     /// </summary>
     public class ShipRoomTests
     {
-        static string cosmosFile;
-        static byte[] cosmos;
-
-        /// <summary>One cosmos generated from the menu for the class, copied into each test's save folder and played from the list.</summary>
-        static Processor Play()
-        {
-            if (cosmos == null)
-            {
-                TestGame.MenuWithGeneratedCosmos();
-                cosmosFile = Path.GetFileName(TestGame.CosmosFile());
-                cosmos = File.ReadAllBytes(TestGame.CosmosFile());
-            }
-            string folder = TestGame.Start();
-            // as at a fresh start: no message showing, and no startron.cfg turning a cheat on
-            ProgramState.message = ProgramState.warning = null;
-            ProgramState.messageTick = 0;
-            GameState.unlimitedMode = false;
-            Directory.CreateDirectory(folder + "sav");
-            File.WriteAllBytes(folder + "sav/" + cosmosFile, cosmos);
-            ProgramState.mode = ProgramMode.MENU;
-            ProgramState.menuMode = MenuModes.START;
-            Processor processor = new Processor(TestGame.input, TestGame.beeper);
-            TestGame.Press(processor, i => i.pKey = true);
-            TestGame.Press(processor, i => i.pKey = true);
-            Assert.Equal(ProgramMode.GAME, ProgramState.mode);
-            return processor;
-        }
-
         /// <summary>Ticks until the doors of a transition have opened again.</summary>
         static void Settle(Processor processor)
         {
@@ -58,7 +30,7 @@ namespace Startron.Tests
         /// <summary>The game loaded, then aboard the ship in room 5 (the bridge, then leave it).</summary>
         static Processor Aboard()
         {
-            Processor processor = Play();
+            Processor processor = TestGame.PlayCopy();
             Enter(processor, i => i.bKey = true, Room.ROOM_BRIDGE);
             TestGame.Press(processor, i => i.lKey = true);
             Assert.Equal(Room.ROOM_INTERIOR_GUI, GameState.room);
@@ -68,7 +40,7 @@ namespace Startron.Tests
         /// <summary>Docked at the home system's station, as BodyProcessor's Dock leaves the player: room 5, at 21,32 facing the airlock.</summary>
         static Processor Docked()
         {
-            Processor processor = Play();
+            Processor processor = TestGame.PlayCopy();
             // Fly to the home system's station, zoom in and steer over its docking port
             TestGame.Press(processor, i => i.oKey = true);
             Settle(processor);
@@ -121,24 +93,6 @@ namespace Startron.Tests
             // the movement timer's next pass (50 ms) looks at what the player faces
             DateTime end = DateTime.Now.AddMilliseconds(60);
             TestGame.TickUntil(processor, () => DateTime.Now > end);
-        }
-
-        /// <summary>Types a line into the captain's log and closes it, which runs a / command.</summary>
-        static void Log(Processor processor, string line)
-        {
-            TestGame.Press(processor, i => i.gravKey = true);
-            Type(processor, line);
-            TestGame.Press(processor, i => i.gravKey = true);
-        }
-
-        /// <summary>Types text while the game is typing (the log or a prompt), a key at a time.</summary>
-        static void Type(Processor processor, string text)
-        {
-            foreach (char c in text)
-            {
-                ConsoleKey key = char.IsLetter(c) ? ConsoleKey.A + (char.ToUpper(c) - 'A') : char.IsDigit(c) ? ConsoleKey.D0 + (c - '0') : c == ' ' ? ConsoleKey.Spacebar : ConsoleKey.Oem2;
-                TestGame.Press(processor, i => i.Press(new ConsoleKeyInfo(c, key, char.IsUpper(c), false, false)));
-            }
         }
 
         static bool OpenAround(Entity entity, int x, int z)
@@ -269,7 +223,7 @@ namespace Startron.Tests
         [Fact]
         public void TheBridgeCyclesItsPanelsAndItsActionStationsActOnAWreckMetInASystem()
         {
-            Processor processor = Play();
+            Processor processor = TestGame.PlayCopy();
             // To the system map, then into a system holding a wreck (type 5), where the ship flies to it and zooms in
             TestGame.Press(processor, i => i.oKey = true);
             Settle(processor);
@@ -329,8 +283,8 @@ namespace Startron.Tests
             Assert.NotEqual(dampeners, GameState.dampeners);
 
             // With every crew action allowed and every addon fitted: fire, grab, zap and ram
-            Log(processor, "/unlimited");
-            Log(processor, "/iddqd");
+            TestGame.Command(processor, "/unlimited");
+            TestGame.Command(processor, "/iddqd");
             TestGame.Press(processor, i => i.fKey = true);
             Assert.Equal(Text("futonsFired"), GameState.bridgeChat);
             Entity wreck = system.entities[entityIndex];
@@ -362,7 +316,7 @@ namespace Startron.Tests
         [Fact]
         public void SelfDestructIsTypedAsDeadCountsDownAndGivesANewShipOrIsAborted()
         {
-            Processor processor = Play();
+            Processor processor = TestGame.PlayCopy();
             Enter(processor, i => i.bKey = true, Room.ROOM_BRIDGE);
             for (int i = 0; i < 3 && GameState.bridgeInterface != 1; i++)
             {
@@ -404,9 +358,9 @@ namespace Startron.Tests
         [Fact]
         public void OtherShipsAreHailedStolenFromAndBoughtThenOrderedRenamedAndRelievedAsTheFleet()
         {
-            Processor processor = Play();
-            Log(processor, "/friend");
-            Log(processor, "/himum");
+            Processor processor = TestGame.PlayCopy();
+            TestGame.Command(processor, "/friend");
+            TestGame.Command(processor, "/himum");
             Ship ship = GameState.ships[GameState.shipCount - 1];
             Enter(processor, i => i.bKey = true, Room.ROOM_BRIDGE);
             for (int i = 0; i < 3 && GameState.bridgeInterface != 2; i++)
@@ -416,7 +370,7 @@ namespace Startron.Tests
             Assert.Equal(2, GameState.bridgeInterface);
             // e searches the ships by name
             TestGame.Press(processor, i => i.eKey = true);
-            Type(processor, ship.name.ToUpper());
+            TestGame.Type(processor, ship.name.ToUpper());
             TestGame.Press(processor, i => i.enterKey = true);
             Assert.False(ProgramState.typing);
             Assert.Same(ship, GameState.transientSystemShips[GameState.selectedShip]);
@@ -429,7 +383,7 @@ namespace Startron.Tests
             Assert.Equal(Text("noFunds"), ProgramState.warning);
             Assert.Equal(3, ship.faction);
 
-            Log(processor, "/unlimited");
+            TestGame.Command(processor, "/unlimited");
             TestGame.Press(processor, i => i.uKey = true);
             Assert.Equal(Constant.FACTION_CREW, ship.faction);
 
@@ -465,7 +419,7 @@ namespace Startron.Tests
             TestGame.Press(processor, i => i.enterKey = true);
             Assert.Equal(name, ship.name);
             TestGame.Press(processor, i => i.nKey = true);
-            Type(processor, "Tuna,Boat");
+            TestGame.Type(processor, "Tuna,Boat");
             TestGame.Press(processor, i => i.enterKey = true);
             Assert.Equal("TunaBoat", ship.name);
             TestGame.Press(processor, i => i.cKey = true);
@@ -480,10 +434,10 @@ namespace Startron.Tests
         [Fact]
         public void TheCargoBayMovesTracksAndJettisonsItsItemsWithTheirSpecialCases()
         {
-            Processor processor = Play();
-            Log(processor, "/give 238");
-            Log(processor, "/give 231");
-            Log(processor, "/give 230");
+            Processor processor = TestGame.PlayCopy();
+            TestGame.Command(processor, "/give 238");
+            TestGame.Command(processor, "/give 231");
+            TestGame.Command(processor, "/give 230");
             Enter(processor, i => i.cKey = true, Room.ROOM_CARGO_BAY);
             Assert.Equal(0, GameState.cargoChoice);
             TestGame.Press(processor, i => i.leftKey = true);
@@ -562,7 +516,7 @@ namespace Startron.Tests
         [Fact]
         public void EngineeringRepairsWithTheRecipeTracksItUpgradesPetroopStorageAndTogglesFuelConversion()
         {
-            Processor processor = Play();
+            Processor processor = TestGame.PlayCopy();
             Enter(processor, i => i.eKey = true, Room.ROOM_ENGINEERING);
             Assert.Equal(0, GameState.componentChoice);
             GameState.shipComponents[0] = true;
@@ -577,7 +531,7 @@ namespace Startron.Tests
             TestGame.Press(processor, i => i.pKey = true);
             Assert.Equal(Text("warnRepairInsufficient"), ProgramState.warning);
             Assert.True(GameState.shipComponents[0]);
-            Log(processor, "/give 130 12");
+            TestGame.Command(processor, "/give 130 12");
             int plating = CargoBayUtil.GetAmount(135);
             TestGame.Press(processor, i => i.spaceKey = true);
             Assert.False(GameState.shipComponents[0]);
@@ -598,7 +552,7 @@ namespace Startron.Tests
             Assert.NotEqual(convert, GameState.convertFuelToPetroop);
 
             // The addons below the five components: info
-            Log(processor, "/iddqd");
+            TestGame.Command(processor, "/iddqd");
             TestGame.Press(processor, i => i.upKey = true);
             Assert.Equal(13, GameState.componentChoice);
             for (int i = 0; i < 6; i++)
@@ -660,7 +614,7 @@ namespace Startron.Tests
         public void TheReadyroomShowsTheInfoOfCollectedCollectiblesOnly()
         {
             Processor processor = Aboard();
-            Log(processor, "/give 241");
+            TestGame.Command(processor, "/give 241");
             TestGame.Press(processor, i => i.mKey = true);
             TestGame.Press(processor, i => i.mKey = true);
             Assert.Equal(Room.ROOM_READYROOM, GameState.room);
@@ -679,7 +633,7 @@ namespace Startron.Tests
 
             // All fourteen collected pay out
             long chits = GameState.chits;
-            Log(processor, "/idkfa");
+            TestGame.Command(processor, "/idkfa");
             Assert.Equal(chits + 25000, GameState.chits);
 
             TestGame.Press(processor, i => i.lKey = true);
@@ -709,13 +663,13 @@ namespace Startron.Tests
             // h searches by name: an unknown name goes nowhere, and its l, o and v are typed, not obeyed
             TestGame.Press(processor, i => i.hKey = true);
             Assert.True(GameState.searchingForPage);
-            Type(processor, "violet lagoon");
+            TestGame.Type(processor, "violet lagoon");
             Assert.Equal(Room.ROOM_DATABASE, GameState.room);
             TestGame.Press(processor, i => i.enterKey = true);
             Assert.False(ProgramState.typing);
             Assert.Same(top, GameState.currentDatabasePage);
             TestGame.Press(processor, i => i.hKey = true);
-            Type(processor, "quarters");
+            TestGame.Type(processor, "quarters");
             TestGame.Press(processor, i => i.enterKey = true);
             Assert.Equal("Quarters", GameState.currentDatabasePage.pages[GameState.currentDatabasePage.navigation].key);
 
@@ -733,7 +687,7 @@ namespace Startron.Tests
         [Fact]
         public void AboveAnotherBodyTheCargoBayBeamsDownFillsAYardAndFitsAnAddonFromAShipFactory()
         {
-            Processor processor = Play();
+            Processor processor = TestGame.PlayCopy();
             // At home nothing is beamed down; fly to another planet of the system and zoom in on it
             TestGame.Press(processor, i => i.oKey = true);
             Settle(processor);
@@ -777,7 +731,7 @@ namespace Startron.Tests
             // Next to a ship factory, f fits an addon from the cargo bay
             entity.SetGround(x, z, 0);
             entity.SetAir(x, z + 1, 214);
-            Log(processor, "/give 146");
+            TestGame.Command(processor, "/give 146");
             Select(processor, 146);
             TestGame.Press(processor, i => i.fKey = true);
             Assert.True(AttributeUtil.Contains(GameState.addons, 146));

@@ -11,45 +11,8 @@ namespace Startron.Tests
     /// Docking at the places the ship docks at (mode 5, perspective 1) and their facilities: the shops, the bar,
     /// the bank, administration, the salvage-yard manager and the keypad of the computer room.
     /// </summary>
-    public class StationTests : IDisposable
+    public class StationTests
     {
-        static string cosmosFile;
-        static byte[] cosmos;
-
-        /// <summary>A warning on screen holds back the next messages: none is left from or for another test.</summary>
-        static void ClearMessages()
-        {
-            ProgramState.message = ProgramState.warning = null;
-            ProgramState.messageTick = 0;
-        }
-
-        public void Dispose()
-        {
-            ClearMessages();
-        }
-
-        /// <summary>One cosmos generated from the menu for the class, copied into each test's save folder and played from the list.</summary>
-        static Processor Play()
-        {
-            if (cosmos == null)
-            {
-                TestGame.MenuWithGeneratedCosmos();
-                cosmosFile = Path.GetFileName(TestGame.CosmosFile());
-                cosmos = File.ReadAllBytes(TestGame.CosmosFile());
-            }
-            string folder = TestGame.Start();
-            ClearMessages();
-            Directory.CreateDirectory(folder + "sav");
-            File.WriteAllBytes(folder + "sav/" + cosmosFile, cosmos);
-            ProgramState.mode = ProgramMode.MENU;
-            ProgramState.menuMode = MenuModes.START;
-            Processor processor = new Processor(TestGame.input, TestGame.beeper);
-            TestGame.Press(processor, i => i.pKey = true);
-            TestGame.Press(processor, i => i.pKey = true);
-            Assert.Equal(ProgramMode.GAME, ProgramState.mode);
-            return processor;
-        }
-
         /// <summary>Ticks until the doors of a transition have opened again.</summary>
         static void Settle(Processor processor)
         {
@@ -171,7 +134,7 @@ namespace Startron.Tests
         [Fact]
         public void DockingAtTheHomeStationReachesEachFacilityAndTheAirlockLeavesUnlessFined()
         {
-            Processor processor = Play();
+            Processor processor = TestGame.PlayCopy();
             var station = HomeStation();
             Dock(processor, station);
 
@@ -244,7 +207,7 @@ namespace Startron.Tests
         [InlineData("shopping centre", " pnyxfko", new[] { Room.ROOM_BAR, Room.ROOM_PARTS_SHOP, Room.ROOM_ADDONS_SHOP, Room.ROOM_SCRAPYARD, Room.ROOM_EXOTIC_DEALER, Room.ROOM_FLORA_DEALER, Room.ROOM_BANK, Room.ROOM_DATABASE })]
         public void DockingElsewhereReachesEachFacilityOfItsMenuAndLeavesByTheAirlock(string location, string keys, byte[] rooms)
         {
-            Processor processor = Play();
+            Processor processor = TestGame.PlayCopy();
             Dock(processor, Place(location));
             for (int k = 0; k < keys.Length; k++)
             {
@@ -266,7 +229,7 @@ namespace Startron.Tests
         [Fact]
         public void EveryRoomOfEveryDockingTemplateCanBeWalkedToFromTheAirlock()
         {
-            Play();
+            TestGame.PlayCopy();
             void Check(string template, byte closed)
             {
                 Waypoint airlock = Waypoint.FindWaypointAtPosition(GameState.shipAndDockMap.waypoints, 21, 32, GameState.DIRECTION_EAST);
@@ -311,7 +274,7 @@ namespace Startron.Tests
         [Fact]
         public void AShopBuysAndSellsOneOrAllAndRefusesWithoutFunds()
         {
-            Processor processor = Play();
+            Processor processor = TestGame.PlayCopy();
             Dock(processor, HomeStation());
             bool even = ((GameState.inSystem + GameState.inEntity) & 1) == 0;
             Enter(processor, Key(even ? 'n' : 'p'), even ? Room.ROOM_ADDONS_SHOP : Room.ROOM_PARTS_SHOP);
@@ -361,7 +324,7 @@ namespace Startron.Tests
         [Fact]
         public void TheScrapyardOnlyBuysAndThePirateHideoutAwardsItsCollectible()
         {
-            Processor processor = Play();
+            Processor processor = TestGame.PlayCopy();
             Dock(processor, HomeStation());
             Enter(processor, Key('y'), Room.ROOM_SCRAPYARD);
             ShopItem item = GameState.currentMenu[GameState.menuChoice];
@@ -417,7 +380,7 @@ namespace Startron.Tests
         [Fact]
         public void TheBarTalksRecruitsForOracotsGivesWorkAndLeadsToTheArcadeAndSpacejack()
         {
-            Processor processor = Play();
+            Processor processor = TestGame.PlayCopy();
             Dock(processor, HomeStation());
             Enter(processor, Key(' '), Room.ROOM_BAR);
             Assert.Same(Constant.BAR_MENU, GameState.currentMenu);
@@ -481,7 +444,7 @@ namespace Startron.Tests
         [Fact]
         public void TheBankDepositsAndWithdrawsInStepsAndPaysInterestOnTheCosmosClock()
         {
-            Processor processor = Play();
+            Processor processor = TestGame.PlayCopy();
             Dock(processor, HomeStation());
             Enter(processor, Key('k'), Room.ROOM_BANK);
             GameState.chits = 1234;
@@ -530,7 +493,7 @@ namespace Startron.Tests
         [Fact]
         public void AdministrationTakesTheFineFromPurseThenBankAndThrowsOutThoseWhoCannotPay()
         {
-            Processor processor = Play();
+            Processor processor = TestGame.PlayCopy();
             var station = HomeStation();
             Dock(processor, station);
             GameState.chits = 100;
@@ -557,7 +520,7 @@ namespace Startron.Tests
         [Fact]
         public void AdministrationPaysForApologiesAndMarksABountyInASystem()
         {
-            Processor processor = Play();
+            Processor processor = TestGame.PlayCopy();
             Dock(processor, HomeStation());
             GameState.fine = 0;
             CommandUtil.ParseCommand("/give 236 2");
@@ -601,7 +564,7 @@ namespace Startron.Tests
         [Fact]
         public void TheYardManagerSellsFitsAddonsGivesWorkAndTheKeycardOnLeaving()
         {
-            Processor processor = Play();
+            Processor processor = TestGame.PlayCopy();
             Dock(processor, Place("salvage yard"));
             Enter(processor, Key('y'), Room.ROOM_YARD_MANAGER);
             Assert.Same(Constant.YARD_MANAGER_SHOP_MENU, GameState.currentMenu);
@@ -669,7 +632,7 @@ namespace Startron.Tests
         [Fact]
         public void TheKeypadRefusesAWrongCodeAnd437OpensTheComputerRoom()
         {
-            Processor processor = Play();
+            Processor processor = TestGame.PlayCopy();
             Dock(processor, HomeStation());
             Assert.False(GameState.computerRoomDoorOpen);
             // from the airlock: face north, two steps west, two north to the keypad

@@ -34,6 +34,9 @@ namespace Startron.Tests
             ProgramState.resourcePath = folder;
             ProgramState.typing = false;
             ProgramState.keyLock = false;
+            // no message left on screen by another test: a warning holds back the next message
+            ProgramState.message = ProgramState.warning = null;
+            ProgramState.messageTick = 0;
             input.Reset();
             return folder;
         }
@@ -85,6 +88,63 @@ namespace Startron.Tests
             Press(processor, i => i.pKey = true);
             Assert.Equal(ProgramMode.GAME, ProgramState.mode);
             return processor;
+        }
+
+        static string generatedName, generatedText;
+
+        /// <summary>
+        /// A copy of the cosmos generated once for the run (edited if asked), in a fresh folder, played from the menu (p, p):
+        /// the game, mode 5, with no cheat left on by another test.
+        /// </summary>
+        public static Processor PlayCopy(Func<string, string> edit = null)
+        {
+            if (generatedText == null)
+            {
+                MenuWithGeneratedCosmos();
+                generatedName = GameState.cosmosName;
+                generatedText = File.ReadAllText(CosmosFile());
+            }
+            string folder = Start();
+            GameState.unlimitedMode = false;
+            Directory.CreateDirectory(folder + "sav");
+            File.WriteAllText(folder + "sav/" + generatedName + ".cms", edit == null ? generatedText : edit(generatedText));
+            ProgramState.mode = ProgramMode.MENU;
+            ProgramState.menuMode = MenuModes.START;
+            Processor processor = new Processor(input, beeper);
+            Press(processor, i => i.pKey = true);
+            Press(processor, i => i.pKey = true);
+            Assert.Equal(ProgramMode.GAME, ProgramState.mode);
+            return processor;
+        }
+
+        /// <summary>Presses a key and ticks until the transition doors have opened again and the zoom has settled.</summary>
+        public static void PressAndSettle(Processor processor, Action<Input> key)
+        {
+            Press(processor, key);
+            TickUntil(processor, () => ProgramState.transitionStage == 0 && GameState.zoom == GameState.targetZoom);
+        }
+
+        /// <summary>Types the text while the game is typing (the log or a prompt), a key a tick, as the terminal hands them to Input.</summary>
+        public static void Type(Processor processor, string text)
+        {
+            foreach (char c in text)
+            {
+                ConsoleKey key = char.IsLetter(c) ? ConsoleKey.A + (char.ToUpper(c) - 'A') : char.IsDigit(c) ? ConsoleKey.D0 + (c - '0') : c == ' ' ? ConsoleKey.Spacebar : ConsoleKey.Oem2;
+                input.Press(new ConsoleKeyInfo(c, key, char.IsUpper(c), false, false));
+                Tick(processor);
+            }
+            Tick(processor);
+        }
+
+        /// <summary>A line typed into the captain's log (` opens it, ` closes it and runs a / command).</summary>
+        public static void Command(Processor processor, string command)
+        {
+            Press(processor, i => i.gravKey = true);
+            Assert.True(GameState.captainsLogOpen);
+            ProgramState.typedString = "";
+            Type(processor, command);
+            Press(processor, i => i.gravKey = true);
+            Assert.False(GameState.captainsLogOpen);
         }
 
         public static string CosmosFile()

@@ -13,34 +13,6 @@ namespace Startron.Tests
     /// </summary>
     public class TutorialTests
     {
-        // One generated cosmos, loaded afresh from its file by each test that plays in it
-        static string cosmosFolder;
-
-        static Processor PlayGame()
-        {
-            Processor processor;
-            if (cosmosFolder == null)
-            {
-                processor = TestGame.GameInGeneratedCosmos();
-                cosmosFolder = ProgramState.resourcePath;
-            }
-            else
-            {
-                TestGame.Start();
-                ProgramState.resourcePath = cosmosFolder;
-                ProgramState.mode = ProgramMode.MENU;
-                ProgramState.menuMode = MenuModes.START;
-                processor = new Processor(TestGame.input, TestGame.beeper);
-                TestGame.Press(processor, i => i.pKey = true);
-                TestGame.Press(processor, i => i.pKey = true);
-                Assert.Equal(ProgramMode.GAME, ProgramState.mode);
-            }
-            // The messages of earlier tests have faded
-            ProgramState.message = ProgramState.warning = null;
-            ProgramState.messageTick = 0;
-            return processor;
-        }
-
         /// <summary>Erases the line being typed, then types the text, as the terminal's keys would.</summary>
         static void Type(Processor processor, string text)
         {
@@ -223,7 +195,7 @@ namespace Startron.Tests
         [Fact]
         public void SelfDestructPlaysTheExplosionFramesThenGivesANewShip()
         {
-            Processor p = PlayGame();
+            Processor p = TestGame.PlayCopy();
             CutsceneRenderer renderer = new CutsceneRenderer();
             int destroyCount = GameState.destroyCount;
             GameState.petroop = 0;
@@ -258,7 +230,7 @@ namespace Startron.Tests
         [Fact]
         public void DestroyedInBattleTheCutsceneSkipsOnAKeyOnlyAfterItsWaitThenANewShip()
         {
-            Processor p = PlayGame();
+            Processor p = TestGame.PlayCopy();
             int destroyCount = GameState.destroyCount;
             Array.Fill(GameState.shipComponents, true);
             GameState.shields = false;
@@ -283,7 +255,7 @@ namespace Startron.Tests
         [Fact]
         public void RgOrbPlaysItsCutsceneAndTheGameGoesOnOnTheBody()
         {
-            Processor p = PlayGame();
+            Processor p = TestGame.PlayCopy();
             Assert.Equal(500, GameState.zoom);
             TestGame.Tick(p);
             Entity entity = PlayerUtil.GetCurrentEntity();
@@ -309,7 +281,7 @@ namespace Startron.Tests
         [Fact]
         public void ChargingAnEnergyFunnelPlaysItsCutsceneAndReturnsToTheFunnel()
         {
-            Processor p = PlayGame();
+            Processor p = TestGame.PlayCopy();
             GameState.unlimitedMode = true;
             TestGame.Tick(p);
             global::Game.System system = PlayerUtil.GetCurrentSystem();
@@ -337,7 +309,7 @@ namespace Startron.Tests
         [Fact]
         public void TransmissionsFromTheStoryAndTheLogAreFlaggedOpenedBrowsedAndClosed()
         {
-            Processor p = PlayGame();
+            Processor p = TestGame.PlayCopy();
             TransmissionsRenderer renderer = new TransmissionsRenderer();
             GameState.transmissions.Clear();
             GameState.cosmosClock = 9;
@@ -380,7 +352,7 @@ namespace Startron.Tests
         [Fact]
         public void MarkerOnTheCosmosMapPointsToTheSystemOfTheTransmissionWhenItIsOffScreen()
         {
-            Processor p = PlayGame();
+            Processor p = TestGame.PlayCopy();
             GameUtil.SetZoom(1);
             GameState.cosmosPosX = GameState.systems[GameState.inSystem].x;
             GameState.cosmosPosZ = GameState.systems[GameState.inSystem].z;
@@ -411,7 +383,7 @@ namespace Startron.Tests
         [Fact]
         public void OpeningTransmissionsInASystemWithInterferenceWarnsUnlessTheNeutraliserIsFitted()
         {
-            Processor p = PlayGame();
+            Processor p = TestGame.PlayCopy();
             int noisy = Enumerable.Range(0, GameState.systemCount).First(s => GameState.systems[s] != null && SystemUtil.HasInterference(GameState.systems[s]));
             // On the cosmos map, arrived at that system
             GameUtil.SetZoom(1);
@@ -433,7 +405,7 @@ namespace Startron.Tests
         [Fact]
         public void CaptainsLogKeepsTypedLinesAndSavesThemWithTheCosmos()
         {
-            Processor p = PlayGame();
+            Processor p = TestGame.PlayCopy();
             TestGame.Press(p, i => i.gravKey = true);
             Assert.True(GameState.captainsLogOpen);
             Assert.True(ProgramState.typing);
@@ -465,7 +437,7 @@ namespace Startron.Tests
         [Fact]
         public void LogLinesStartingWithASlashAreRunAsCommandsAndNotKept()
         {
-            Processor p = PlayGame();
+            Processor p = TestGame.PlayCopy();
             bool unlimited = GameState.unlimitedMode;
             TestGame.Press(p, i => i.gravKey = true);
             Type(p, "/unlimited");
