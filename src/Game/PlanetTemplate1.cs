@@ -55,7 +55,7 @@ namespace Game
         };
 
         // Character, wall tile, wall texture, floor texture, ceiling texture
-        private static readonly (char key, short wall, byte texture, byte floor, byte ceiling)[] LEGEND =
+        internal static readonly (char key, short wall, byte texture, byte floor, byte ceiling)[] LEGEND =
         {
             (' ', 0, 0, 0, 0),
             ('#', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_PORT_WALL, 0, 0),

@@ -48,33 +48,10 @@ namespace Game
             /* 39 */ "                          ####k###i####",
         };
 
-        // Character, wall tile, wall texture, floor texture, ceiling texture
-        private static readonly (char key, short wall, byte texture, byte floor, byte ceiling)[] LEGEND =
-        {
-            (' ', 0, 0, 0, 0),
-            ('#', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_PORT_WALL, 0, 0),
-            ('=', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_PORT_WALL2, 0, 0),
-            ('.', 0, 0, Constant3d.TEX_F_TILE, Constant3d.TEX_C_SKY),
-            (';', 0, 0, Constant3d.TEX_F_MATTING, Constant3d.TEX_C_METAL),
-            ('u', 0, 0, Constant3d.TEX_F_TILE, Constant3d.TEX_C_AWNING_N),
-            ('E', 0, 0, Constant3d.TEX_F_AIRLOCK_AND_STATION, Constant3d.TEX_C_AIRLOCK),
-            ('b', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_PORT_BANK, 0, 0),
-            ('k', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_SHIP_KIOSK, 0, 0),
-            ('c', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_BAR, 0, 0),
-            ('d', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_DESK_AND_CHAIR, 0, 0),
-            ('G', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_PORT_GATE, 0, 0),
-            ('i', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_PIPE, 0, 0),
-            ('a', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_ADVERT2, 0, 0),
-            ('A', Constant3d.GEOMETRY_BILLBOARD, Constant3d.TEX_W_STATION_ARCADE, Constant3d.TEX_F_MATTING, Constant3d.TEX_C_METAL),
-            ('s', Constant3d.GEOMETRY_BILLBOARD, Constant3d.TEX_W_STATION_STOOL, Constant3d.TEX_F_MATTING, Constant3d.TEX_C_METAL),
-            ('f', Constant3d.GEOMETRY_BILLBOARD, Constant3d.TEX_W_FOUNTAIN, Constant3d.TEX_F_TILE, Constant3d.TEX_C_SKY),
-            ('p', Constant3d.GEOMETRY_BILLBOARD, Constant3d.TEX_W_PLANT, Constant3d.TEX_F_SOIL, Constant3d.TEX_C_SKY),
-            ('n', Constant3d.GEOMETRY_BILLBOARD, Constant3d.TEX_E_CATTO, Constant3d.TEX_F_TILE, Constant3d.TEX_C_SKY),
-        };
 
         static PlanetTemplate2()
         {
-            ShipMap.ReadRows(ROWS, LEGEND, WALLS, WALL_TEXTURES, FLOOR_TEXTURES, CEILING_TEXTURES);
+            ShipMap.ReadRows(ROWS, PlanetTemplate1.LEGEND, WALLS, WALL_TEXTURES, FLOOR_TEXTURES, CEILING_TEXTURES);
         }
     }
 }

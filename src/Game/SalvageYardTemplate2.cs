@@ -48,30 +48,10 @@ namespace Game
             /* 41 */ "                           ##m##",
         };
 
-        // Character, wall tile, wall texture, floor texture, ceiling texture
-        private static readonly (char key, short wall, byte texture, byte floor, byte ceiling)[] LEGEND =
-        {
-            (' ', 0, 0, 0, 0),
-            ('#', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_WALL2, 0, 0),
-            ('.', 0, 0, Constant3d.TEX_F_GRATE, Constant3d.TEX_C_GRATE),
-            (',', 0, 0, Constant3d.TEX_F_GOLD_METAL, Constant3d.TEX_C_METAL),
-            ('E', 0, 0, Constant3d.TEX_F_AIRLOCK_AND_STATION, Constant3d.TEX_C_AIRLOCK),
-            ('b', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_BANK, 0, 0),
-            ('c', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_BAR, 0, 0),
-            ('m', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_ADMINISTRATION_DESK, 0, 0),
-            ('k', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_SHIP_KIOSK, 0, 0),
-            ('i', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_PIPE, 0, 0),
-            ('a', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_ADVERT3, 0, 0),
-            ('w', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_WINDOW2, 0, 0),
-            ('r', Constant3d.GEOMETRY_BILLBOARD, Constant3d.TEX_W_STATION_BROKEN_LIGHT, Constant3d.TEX_F_GRATE, Constant3d.TEX_C_GRATE),
-            ('R', Constant3d.GEOMETRY_BILLBOARD, Constant3d.TEX_W_STATION_BROKEN_CABLE, Constant3d.TEX_F_GRATE, Constant3d.TEX_C_GRATE),
-            ('x', Constant3d.GEOMETRY_BILLBOARD, Constant3d.TEX_W_CARGO_CANISTER, Constant3d.TEX_F_GRATE, Constant3d.TEX_C_GRATE),
-            ('n', Constant3d.GEOMETRY_BILLBOARD, Constant3d.TEX_E_DOGGO, Constant3d.TEX_F_GRATE, Constant3d.TEX_C_GRATE),
-        };
 
         static SalvageYardTemplate2()
         {
-            ShipMap.ReadRows(ROWS, LEGEND, WALLS, WALL_TEXTURES, FLOOR_TEXTURES, CEILING_TEXTURES);
+            ShipMap.ReadRows(ROWS, SalvageYardTemplate1.LEGEND, WALLS, WALL_TEXTURES, FLOOR_TEXTURES, CEILING_TEXTURES);
         }
     }
 }

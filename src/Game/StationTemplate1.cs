@@ -73,7 +73,7 @@ namespace Game
         };
 
         // Character, wall tile, wall texture, floor texture, ceiling texture
-        private static readonly (char key, short wall, byte texture, byte floor, byte ceiling)[] LEGEND =
+        internal static readonly (char key, short wall, byte texture, byte floor, byte ceiling)[] LEGEND =
         {
             (' ', 0, 0, 0, 0),
             ('#', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_WALL, 0, 0),
@@ -105,6 +105,8 @@ namespace Game
             ('X', Constant3d.GEOMETRY_LONGITUDINAL, Constant3d.TEX_W_STATION_DOOR_CLOSED, Constant3d.TEX_F_TURQUOISE_METAL, Constant3d.TEX_C_METAL),
             ('S', TileTexture.CLOSED_ROOM_DOOR, Constant3d.TEX_W_INVISIBLE, Constant3d.TEX_F_TURQUOISE_METAL, Constant3d.TEX_C_METAL),
             ('M', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_MAGIC, 0, 0),
+            ('v', Constant3d.GEOMETRY_BILLBOARD, Constant3d.TEX_E_VECTRON, Constant3d.TEX_F_TURQUOISE_METAL, Constant3d.TEX_C_METAL),
+            ('Z', Constant3d.GEOMETRY_HORIZONTAL, Constant3d.TEX_W_STATION_DOOR_CLOSED, Constant3d.TEX_F_TURQUOISE_METAL, Constant3d.TEX_C_METAL),
         };
 
         static StationTemplate1()

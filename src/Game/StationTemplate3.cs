@@ -73,40 +73,10 @@ namespace Game
             /* 43 */ "            ==K==",
         };
 
-        // Character, wall tile, wall texture, floor texture, ceiling texture
-        private static readonly (char key, short wall, byte texture, byte floor, byte ceiling)[] LEGEND =
-        {
-            (' ', 0, 0, 0, 0),
-            ('#', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_WALL, 0, 0),
-            ('=', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_WALL2, 0, 0),
-            ('.', 0, 0, Constant3d.TEX_F_TURQUOISE_METAL, Constant3d.TEX_C_METAL),
-            ('l', 0, 0, Constant3d.TEX_F_TURQUOISE_METAL, Constant3d.TEX_C_LIGHT),
-            (',', 0, 0, Constant3d.TEX_F_BLUE_METAL, Constant3d.TEX_C_METAL),
-            ('E', 0, 0, Constant3d.TEX_F_AIRLOCK_AND_STATION, Constant3d.TEX_C_AIRLOCK),
-            ('w', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_WINDOW, 0, 0),
-            ('a', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_ADVERT1, 0, 0),
-            ('b', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_BANK, 0, 0),
-            ('k', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_SHIP_KIOSK, 0, 0),
-            ('c', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_BAR, 0, 0),
-            ('d', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_DESK_AND_CHAIR, 0, 0),
-            ('m', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_ADMINISTRATION_DESK, 0, 0),
-            ('K', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_PIRATE_KIOSK, 0, 0),
-            ('x', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_DOOR_CLOSED, 0, 0),
-            ('o', Constant3d.GEOMETRY_SOLID, Constant3d.TEX_W_STATION_COOLER, 0, 0),
-            ('A', Constant3d.GEOMETRY_BILLBOARD, Constant3d.TEX_W_STATION_ARCADE, Constant3d.TEX_F_PURPLE_CARPET, Constant3d.TEX_C_LIGHT),
-            ('s', Constant3d.GEOMETRY_BILLBOARD, Constant3d.TEX_W_STATION_STOOL, Constant3d.TEX_F_PURPLE_CARPET, Constant3d.TEX_C_LIGHT),
-            ('n', Constant3d.GEOMETRY_BILLBOARD, Constant3d.TEX_E_CATTO, Constant3d.TEX_F_TURQUOISE_METAL, Constant3d.TEX_C_METAL),
-            ('N', Constant3d.GEOMETRY_BILLBOARD, Constant3d.TEX_E_BEEBOOP, Constant3d.TEX_F_TURQUOISE_METAL, Constant3d.TEX_C_METAL),
-            ('g', Constant3d.GEOMETRY_BILLBOARD, Constant3d.TEX_E_LINTORIAN, Constant3d.TEX_F_TURQUOISE_METAL, Constant3d.TEX_C_METAL),
-            ('*', Constant3d.GEOMETRY_PASSABLE_BILLBOARD, Constant3d.TEX_W_INVISIBLE, Constant3d.TEX_F_TURQUOISE_METAL, Constant3d.TEX_C_METAL),
-            ('P', Constant3d.GEOMETRY_PASSABLE_LONGITUDINAL, Constant3d.TEX_W_STATION_PARTS_DOOR, Constant3d.TEX_F_TURQUOISE_METAL, Constant3d.TEX_C_METAL),
-            ('O', Constant3d.GEOMETRY_PASSABLE_LONGITUDINAL, Constant3d.TEX_W_STATION_DOOR_OPEN, Constant3d.TEX_F_TURQUOISE_METAL, Constant3d.TEX_C_METAL),
-            ('Z', Constant3d.GEOMETRY_HORIZONTAL, Constant3d.TEX_W_STATION_DOOR_CLOSED, Constant3d.TEX_F_TURQUOISE_METAL, Constant3d.TEX_C_METAL),
-        };
 
         static StationTemplate3()
         {
-            ShipMap.ReadRows(ROWS, LEGEND, WALLS, WALL_TEXTURES, FLOOR_TEXTURES, CEILING_TEXTURES);
+            ShipMap.ReadRows(ROWS, StationTemplate1.LEGEND, WALLS, WALL_TEXTURES, FLOOR_TEXTURES, CEILING_TEXTURES);
         }
     }
 }
