@@ -372,6 +372,8 @@ namespace Startron.Tests
             Assert.Equal(110, body.GetAirRaw(x - 2 * dx, z));
             TestGame.Press(processor, i => i.uKey = true);
 
+            // The worker goes down once the conduit holds power: a mine that finds a worker and no power loses the worker
+            TestGame.TickUntil(processor, () => body.GetAirRaw(x - dx, z) == 127);
             TrackCargo(processor, 97);
             int workers = CargoBayUtil.GetAmount(97);
             WalkTo(processor, x + dx, z);
