@@ -688,11 +688,11 @@ namespace Startron.Tests
         public void AboveAnotherBodyTheCargoBayBeamsDownFillsAYardAndFitsAnAddonFromAShipFactory()
         {
             Processor processor = TestGame.PlayCopy();
-            // At home nothing is beamed down; fly to another planet of the system and zoom in on it
+            // At home nothing is beamed down; fly to another body of the system (a generated home system may hold no second planet) and zoom in on it
             TestGame.Press(processor, i => i.oKey = true);
             Settle(processor);
             Game.System system = PlayerUtil.GetCurrentSystem();
-            int planet = Array.FindIndex(system.entities, 1, e => e != null && e.type == Constant.ENTITY_TYPE_PLANET);
+            int planet = Array.FindIndex(system.entities, 1, e => e != null && (e.type >= Constant.ENTITY_TYPE_ROCKS && e.type <= Constant.ENTITY_TYPE_GAS_GIANT || e.type == Constant.ENTITY_TYPE_COMET));
             Assert.True(planet > 0);
             GameState.targetEntity = planet;
             TestGame.Press(processor, i => i.gKey = true);
@@ -703,10 +703,13 @@ namespace Startron.Tests
             Assert.Equal(planet, GameState.inEntity);
             Entity entity = system.entities[planet];
             Enter(processor, i => i.cKey = true, Room.ROOM_CARGO_BAY);
-            int x = GameState.bodyPosX + 128 + (GameState.flipSide ? 128 : 0);
-            int z = GameState.bodyPosZ + 32;
+            EntityUtil.UpdateTransientPosition(entity);
+            int x = GameState.transientPlayerTileX;
+            int z = GameState.transientPlayerTileZ;
 
-            // Space beams one of the selection down
+            // Space beams one of the selection down onto rock (the ground where the ship stands is random: ice or ore refuse it)
+            entity.SetGround(x, z, 98);
+            entity.SetAir(x, z, 0);
             TestGame.Press(processor, i => i.rightKey = true);
             byte tile = (byte) GameState.cargoBay[1, 0];
             short count = GameState.cargoBay[1, 1];
