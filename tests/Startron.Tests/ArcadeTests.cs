@@ -362,13 +362,28 @@ namespace Startron.Tests
             TestGame.Press(processor, i => i.aKey = true);
             TestGame.Press(processor, i => i.nKey = true);
 
-            // A level with a door (the goal moves on to the next one until there is)
+            // The alien guarding the first goal takes the last of the player's health; b goes back to the title
+            Entity3D alien = FindEntity(MazeBaseConstant.ENT_BADDY);
+            MazeBaseGameState.health = 1;
+            StandBefore(processor, alien.tileX, alien.tileZ);
+            TickUntil(processor, () => MazeBaseGameState.state == MazeBaseConstant.STATE_LOSE, 30);
+            Assert.Equal(0, MazeBaseGameState.health);
+            TestGame.Press(processor, i => i.bKey = true);
+            Assert.Equal(MazeBaseConstant.STATE_MENU, MazeBaseGameState.state);
+            TestGame.Press(processor, i => i.nKey = true);
+
+            // A level with a door (the goal moves on to the next one until there is; doors are random, so a won game starts again)
             int doorX, doorZ;
             while (!FindTile(Interior3DTileTypes.TILE_DOOR, out doorX, out doorZ))
             {
                 Assert.True(FindTile(Interior3DTileTypes.TILE_EXIT, out int goalX, out int goalZ));
                 StandBefore(processor, goalX, goalZ);
                 TestGame.Press(processor, i => i.spaceKey = true);
+                if (MazeBaseGameState.state == MazeBaseConstant.STATE_WIN)
+                {
+                    TestGame.Press(processor, i => i.bKey = true);
+                    TestGame.Press(processor, i => i.nKey = true);
+                }
                 Assert.Equal(MazeBaseConstant.STATE_GAME, MazeBaseGameState.state);
             }
 
@@ -384,23 +399,14 @@ namespace Startron.Tests
             TestGame.Press(processor, i => i.wKey = true);
             SettleMaze(processor);
             TestGame.Tick(processor);
-            int keys = MazeBaseGameState.keys; // the way to it may pass another key
-            Assert.True(keys > 0);
+            Assert.True(MazeBaseGameState.keys > 0);
             StandBefore(processor, doorX, doorZ);
+            int keys = MazeBaseGameState.keys; // the way to the key, or the tile before the door, may hold another key
             TestGame.Press(processor, i => i.spaceKey = true);
             Assert.Equal(keys - 1, MazeBaseGameState.keys);
             Assert.Equal(Interior3DTileTypes.TILE_SIMPLE_ROOM, MazeBaseGameState.map.wallTiles[doorX, doorZ]);
             TestGame.Press(processor, i => i.wKey = true);
             Assert.Equal((doorX, doorZ), (GameState.player3dX, GameState.player3dZ));
-
-            // An alien next to the player takes the last of its health
-            Entity3D alien = FindEntity(MazeBaseConstant.ENT_BADDY);
-            MazeBaseGameState.health = 1;
-            StandBefore(processor, alien.tileX, alien.tileZ);
-            TickUntil(processor, () => MazeBaseGameState.state == MazeBaseConstant.STATE_LOSE, 30);
-            Assert.Equal(0, MazeBaseGameState.health);
-            TestGame.Press(processor, i => i.bKey = true);
-            Assert.Equal(MazeBaseConstant.STATE_MENU, MazeBaseGameState.state);
         }
 
         // ---------------
