@@ -141,8 +141,22 @@ namespace Startron.Tests
                     }
                 }
             }
-            entityIndex = x = z = dx = dz = 0;
-            return false;
+            // Seldom a generated home system has none: one is laid on the nearest body
+            entityIndex = HomeBodies().FirstOrDefault();
+            x = 5;
+            z = 5;
+            dx = dz = 1;
+            if (entityIndex == 0)
+            {
+                return false;
+            }
+            Entity nearest = GameState.systems[0].entities[entityIndex];
+            foreach ((int tileX, int tileZ) in new[] { (x, z), (x - 1, z), (x - 2, z), (x + 1, z), (x, z + 1), (x + 1, z + 1) })
+            {
+                nearest.SetGroundRaw(tileX, tileZ, tileX == x && tileZ == z ? (byte) 5 : (byte) 98);
+                nearest.SetAirRaw(tileX, tileZ, 0);
+            }
+            return true;
         }
 
         /// <summary>A body of the home system (not the homeworld) with a square of clear ground of the size; x and z its north west corner.</summary>
