@@ -255,17 +255,25 @@ namespace Startron.Tests
         /// <summary>Stands the player on a free tile next to the tile, facing it.</summary>
         static void StandBefore(Processor processor, int x, int z)
         {
-            for (int direction = 0; direction < 8; direction += 2)
+            for (int pass = 0; pass < 2; pass++)
             {
-                int fromX = x - STEP_X[direction], fromZ = z - STEP_Z[direction];
-                if (MazeBaseUtil.TileIsPassable(fromX, fromZ))
+                for (int direction = 0; direction < 8; direction += 2)
                 {
-                    GameState.player3dX = fromX;
-                    GameState.player3dZ = fromZ;
-                    GameState.player3dDirection = (byte) direction;
-                    InteriorUtil.UpdateCamera();
-                    TestGame.Tick(processor);
-                    return;
+                    int fromX = x - STEP_X[direction], fromZ = z - STEP_Z[direction];
+                    if (pass == 1 && MazeBaseGameState.map.wallTiles[fromX, fromZ] == Interior3DTileTypes.TILE_DOOR)
+                    {
+                        // the only way there is through a door (a goal's guard may stand so): opened as a key and the sword open it
+                        InteriorUtil.ChangeTile(MazeBaseGameState.map, fromX, fromZ, Interior3DTileTypes.TILE_SIMPLE_ROOM, Interior3DTextureTypes.TEXTURE_FLOOR_DARK);
+                    }
+                    if (MazeBaseUtil.TileIsPassable(fromX, fromZ))
+                    {
+                        GameState.player3dX = fromX;
+                        GameState.player3dZ = fromZ;
+                        GameState.player3dDirection = (byte) direction;
+                        InteriorUtil.UpdateCamera();
+                        TestGame.Tick(processor);
+                        return;
+                    }
                 }
             }
             Assert.Fail("no way to " + x + "," + z);
