@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using Game;
 using Xunit;
 
@@ -36,16 +35,7 @@ namespace Startron.Tests
             {
                 throw e.InnerException;
             }
-            StringBuilder text = new StringBuilder();
-            for (int y = 0; y < ProgramState.screenHeight; y++)
-            {
-                for (int x = 0; x < ProgramState.screenWidth; x++)
-                {
-                    text.Append(Graphics2D.screen[x, y].Character);
-                }
-                text.Append('\n');
-            }
-            return text.ToString();
+            return TestGame.Screen();
         }
 
         /// <summary>The story's first transmission, sent one cosmos second after the clock reaches ten.</summary>

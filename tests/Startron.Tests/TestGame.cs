@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Game;
@@ -52,6 +53,21 @@ namespace Startron.Tests
             key(input);
             Tick(processor);
             Tick(processor);
+        }
+
+        /// <summary>The text of the screen buffer as last drawn, a line a row.</summary>
+        public static string Screen()
+        {
+            StringBuilder text = new StringBuilder();
+            for (int y = 0; y < ProgramState.screenHeight; y++)
+            {
+                for (int x = 0; x < ProgramState.screenWidth; x++)
+                {
+                    text.Append(Graphics2D.screen[x, y].Character);
+                }
+                text.Append('\n');
+            }
+            return text.ToString();
         }
 
         /// <summary>Ticks until the condition holds, as the game loop would (15 ms a tick).</summary>

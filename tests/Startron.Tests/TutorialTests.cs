@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Game;
 using Xunit;
 
@@ -28,20 +27,6 @@ namespace Startron.Tests
                     i.Press(new ConsoleKeyInfo(c, key, false, false, false));
                 }
             });
-        }
-
-        static string Screen()
-        {
-            StringBuilder text = new StringBuilder();
-            for (int y = 0; y < ProgramState.screenHeight; y++)
-            {
-                for (int x = 0; x < ProgramState.screenWidth; x++)
-                {
-                    text.Append(Graphics2D.screen[x, y].Character);
-                }
-                text.Append('\n');
-            }
-            return text.ToString();
         }
 
         static void Times(Processor processor, int count, Action<Input> key)
@@ -323,7 +308,7 @@ namespace Startron.Tests
             Assert.True(story.seen);
             Graphics2D.ClearScreenBuffer();
             renderer.Draw();
-            Assert.Contains("1 of 1", Screen());
+            Assert.Contains("1 of 1", TestGame.Screen());
 
             // A second transmission, from a command typed in the captain's log
             TestGame.Press(p, i => i.gravKey = true);
@@ -337,8 +322,8 @@ namespace Startron.Tests
             TestGame.Press(p, i => i.rKey = true);
             Graphics2D.ClearScreenBuffer();
             renderer.Draw();
-            Assert.Contains("2 of 2", Screen());
-            Assert.Contains("Hi :)", Screen());
+            Assert.Contains("2 of 2", TestGame.Screen());
+            Assert.Contains("Hi :)", TestGame.Screen());
             TestGame.Press(p, i => i.ctrlUpKey = true);
             Assert.Equal(0, GameState.viewingTransmission);
             TestGame.Press(p, i => i.ctrlUpKey = true);
