@@ -4,7 +4,7 @@ namespace Game
 {
     static class ProgramState
     {
-        // The message shown by the shop skipping command, obfuscated like the other hidden messages
+        // Used by CommandUtil.ParseCommand
         public const string OBFUSCATED_SKIP_SHOP_MSG = "Z2JwdyB3cntjYmodQnJhd2guLi4u";
 
         // set by Program at start

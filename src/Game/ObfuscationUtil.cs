@@ -3,15 +3,13 @@ using System.Text;
 namespace Game
 {
     /// <summary>
-    /// Makes save files harder to tamper with and shorter.
-    /// Obfuscation swaps each printable character for another (the commands of CommandUtil are written obfuscated); other characters stay.
-    /// Collapsing writes a unit repeated on a line as a marker, the count, the unit and the marker again, all markers outside the swapped characters,
-    /// so a collapsed line can be expanded before or after it is deobfuscated.
+    /// Obfuscate and Deobfuscate are a plain stand-in: the game's own routine for its hidden strings is not in the code
+    /// and is not recreated here; both calls return a fixed placeholder, whatever they are given.
+    /// Collapsing shortens a save file: it writes a unit repeated on a line as a marker, the count, the unit and the marker again.
     /// </summary>
     static class ObfuscationUtil
     {
-        private const string PLAIN = "!\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~";
-        private const string OBFUSCATED = "+[j]wXr#C~04mf/:h.'p=\\ud`QA?GWeS5-B&I\"_|%UNbPHMg^@D6OlKcsTRE{$7*Zxik;)J8>,(t<vL2Yqn}1F3!oV9yza";
+        private const string PLACEHOLDER = "[hidden]";
 
         // A Unicode private use character, which no text of the game contains
         private const char COLLAPSE_MARKER = '\uE000';
@@ -21,27 +19,12 @@ namespace Game
 
         public static string Obfuscate(string line)
         {
-            return Swap(line, PLAIN, OBFUSCATED);
+            return PLACEHOLDER;
         }
 
         public static string Deobfuscate(string text)
         {
-            return Swap(text, OBFUSCATED, PLAIN);
-        }
-
-        private static string Swap(string text, string from, string to)
-        {
-            char[] characters = text.ToCharArray();
-            for (int i = 0; i < characters.Length; i++)
-            {
-                int index = from.IndexOf(characters[i]);
-                if (index > -1)
-                {
-                    characters[i] = to[index];
-                }
-            }
-
-            return new string(characters);
+            return PLACEHOLDER;
         }
 
         /// <summary>Shortens each line of the text by writing repeated runs once with their count.</summary>

@@ -95,13 +95,13 @@ namespace Startron.Tests
         }
 
         /// <summary>
-        /// With unlimited mode on (the captain's log's /unlimited lets the ship leave the system), flies on the cosmos map
+        /// With unlimited mode on (it lets the ship leave the system), flies on the cosmos map
         /// to the nearest station whose arcade cabinet is Rock Blaster ((system + entity) % 3 == 0) and walks into its bar.
         /// </summary>
         static Processor AtRockBlasterBar(Func<string, string> edit)
         {
             Processor processor = TestGame.PlayCopy(edit);
-            TestGame.Command(processor, "/unlimited");
+            GameState.unlimitedMode = true;
             TestGame.PressAndSettle(processor, i => i.oKey = true);
             TestGame.PressAndSettle(processor, i => i.oKey = true);
             Assert.Equal(1, GameState.zoom);

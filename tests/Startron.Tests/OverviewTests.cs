@@ -535,12 +535,12 @@ namespace Startron.Tests
 
             TestGame.Press(processor, i => i.hKey = true);
             Assert.Equal(wormhole, GameState.inSystem);
-            TestGame.Command(processor, "/iddqd");
+            AttributeUtil.Add(GameState.addons, 146);
             TestGame.Press(processor, i => i.hKey = true);
             Assert.Equal(wormhole, GameState.inSystem);
             Assert.Equal(ProgramState.language.GetText("warnWormholedNoNipperBar"), ProgramState.warning);
 
-            TestGame.Command(processor, "/give 39 2");
+            CargoBayUtil.Give(39, 2);
             long chits = GameState.chits;
             int next = CosmosUtil.GetNextWormhole(wormhole);
             TestGame.Press(processor, i => i.hKey = true);
@@ -568,7 +568,7 @@ namespace Startron.Tests
             ParkAt(processor, whiteHole);
             TestGame.Press(processor, i => i.hKey = true);
             Assert.Equal(whiteHole, GameState.inSystem);
-            TestGame.Command(processor, "/give 230");
+            CargoBayUtil.Give(230);
             TestGame.Press(processor, i => i.hKey = true);
             Assert.Equal(whiteHole, GameState.wormholedFromSystem);
             Assert.Equal((GameState.systems[GameState.inSystem].x, GameState.systems[GameState.inSystem].z), (GameState.cosmosPosX, GameState.cosmosPosZ));
@@ -620,8 +620,8 @@ namespace Startron.Tests
         public void TheShipFactoryFormedFromItsPatternCommissionsShipsAndInstallsAddons()
         {
             Processor processor = TestGame.PlayCopy();
-            TestGame.Command(processor, "/give 132 10");
-            TestGame.Command(processor, "/give 135 10");
+            CargoBayUtil.Give(132, 10);
+            CargoBayUtil.Give(135, 10);
             Assert.True(FindClearSquare(3, out int entityIndex, out int x, out int z));
             LandOn(processor, entityIndex);
             Entity body = PlayerUtil.GetCurrentEntity();
@@ -663,7 +663,7 @@ namespace Startron.Tests
             TestGame.Press(processor, i => i.downKey = true);
             TestGame.Press(processor, i => i.spaceKey = true);
             Assert.Equal(ProgramState.language.GetText("purchaseAddon"), ProgramState.warning);
-            TestGame.Command(processor, "/give 145");
+            CargoBayUtil.Give(145);
             TestGame.Press(processor, i => i.spaceKey = true);
             Assert.True(AttributeUtil.Contains(GameState.addons, 145));
             Assert.Equal(0, CargoBayUtil.GetAmount(145));
@@ -675,11 +675,11 @@ namespace Startron.Tests
         public void TheEnergyFunnelFormedFromItsPatternIsChargedWithACutsceneAimedAndFired()
         {
             Processor processor = TestGame.PlayCopy();
-            TestGame.Command(processor, "/give 136 40");
-            TestGame.Command(processor, "/give 135 30");
-            TestGame.Command(processor, "/give 131 2");
-            TestGame.Command(processor, "/give 130 2");
-            TestGame.Command(processor, "/give 144 2");
+            CargoBayUtil.Give(136, 40);
+            CargoBayUtil.Give(135, 30);
+            CargoBayUtil.Give(131, 2);
+            CargoBayUtil.Give(130, 2);
+            CargoBayUtil.Give(144, 2);
             Assert.True(FindClearSquare(5, out int entityIndex, out int x, out int z));
             LandOn(processor, entityIndex);
             Entity body = PlayerUtil.GetCurrentEntity();
@@ -768,8 +768,8 @@ namespace Startron.Tests
         public void TheTerraformerFormedFromItsPatternChangesTheBodysSettingAndToggles()
         {
             Processor processor = TestGame.PlayCopy();
-            TestGame.Command(processor, "/give 139 16");
-            TestGame.Command(processor, "/give 96 10");
+            CargoBayUtil.Give(139, 16);
+            CargoBayUtil.Give(96, 10);
             Assert.True(FindClearSquare(5, out int entityIndex, out int x, out int z));
             LandOn(processor, entityIndex);
             Entity body = PlayerUtil.GetCurrentEntity();
@@ -838,7 +838,7 @@ namespace Startron.Tests
             WalkTo(processor, 34, 16);
             TestGame.Press(processor, i => i.iKey = true);
             Assert.Equal(0, GameState.inSystem);
-            TestGame.Command(processor, "/give 230");
+            CargoBayUtil.Give(230);
             CrewUtil.Add(10, Constant.POSITION_PASSENGER);
             TestGame.Press(processor, i => i.iKey = true);
             Assert.Equal((255, 0), (GameState.inSystem, GameState.inEntity));

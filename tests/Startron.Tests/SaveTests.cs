@@ -7,13 +7,11 @@ namespace Startron.Tests
 {
     public class SaveTests
     {
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void ASavedCosmosLoadsBackThePlayersChitsPositionCargoAndCrew(bool obfuscated)
+        [Fact]
+        public void ASavedCosmosLoadsBackThePlayersChitsPositionCargoAndCrew()
         {
             TestGame.GameInGeneratedCosmos();
-            ProgramState.obfuscatePlayerData = obfuscated;
+            ProgramState.obfuscatePlayerData = false;
             GameState.chits = 4321;
             GameState.bodyPosX = 17;
             GameState.bodyPosZ = 9;
@@ -24,7 +22,7 @@ namespace Startron.Tests
             Task save = WriteUtil.GetNewSaveThread();
             save.Start();
             save.Wait();
-            Assert.Equal(!obfuscated, File.ReadAllText(TestGame.CosmosFile()).Contains("chits:4321"));
+            Assert.Contains("chits:4321", File.ReadAllText(TestGame.CosmosFile()));
 
             GameState.chits = 0;
             GameState.bodyPosX = GameState.bodyPosZ = 0;

@@ -283,8 +283,8 @@ namespace Startron.Tests
             Assert.NotEqual(dampeners, GameState.dampeners);
 
             // With every crew action allowed and every addon fitted: fire, grab, zap and ram
-            TestGame.Command(processor, "/unlimited");
-            TestGame.Command(processor, "/iddqd");
+            GameState.unlimitedMode = true;
+            AttributeUtil.Add(GameState.addons, Constant.ADDON_POSITION_GRABBER);
             TestGame.Press(processor, i => i.fKey = true);
             Assert.Equal(Text("futonsFired"), GameState.bridgeChat);
             Entity wreck = system.entities[entityIndex];
@@ -359,8 +359,10 @@ namespace Startron.Tests
         public void OtherShipsAreHailedStolenFromAndBoughtThenOrderedRenamedAndRelievedAsTheFleet()
         {
             Processor processor = TestGame.PlayCopy();
-            TestGame.Command(processor, "/friend");
-            TestGame.Command(processor, "/himum");
+            GameState.ships[GameState.shipCount++] = new Ship(ShipUtil.GenerateName(), 3, 2, GameState.engineColour, GameState.cosmosPosX, GameState.cosmosPosZ,
+                GameState.systemPosX, GameState.systemPosZ, GameState.bodyPosX, GameState.bodyPosZ, true);
+            // a hail is answered only while a transmission is in view
+            TransmissionUtil.Send(SpeciesUtil.GetTransmissionPortrait(GameState.species), GameState.inSystem, "Hi :)");
             Ship ship = GameState.ships[GameState.shipCount - 1];
             Enter(processor, i => i.bKey = true, Room.ROOM_BRIDGE);
             for (int i = 0; i < 3 && GameState.bridgeInterface != 2; i++)
@@ -383,7 +385,7 @@ namespace Startron.Tests
             Assert.Equal(Text("noFunds"), ProgramState.warning);
             Assert.Equal(3, ship.faction);
 
-            TestGame.Command(processor, "/unlimited");
+            GameState.unlimitedMode = true;
             TestGame.Press(processor, i => i.uKey = true);
             Assert.Equal(Constant.FACTION_CREW, ship.faction);
 
@@ -435,9 +437,9 @@ namespace Startron.Tests
         public void TheCargoBayMovesTracksAndJettisonsItsItemsWithTheirSpecialCases()
         {
             Processor processor = TestGame.PlayCopy();
-            TestGame.Command(processor, "/give 238");
-            TestGame.Command(processor, "/give 231");
-            TestGame.Command(processor, "/give 230");
+            CargoBayUtil.Give(238);
+            CargoBayUtil.Give(231);
+            CargoBayUtil.Give(230);
             Enter(processor, i => i.cKey = true, Room.ROOM_CARGO_BAY);
             Assert.Equal(0, GameState.cargoChoice);
             TestGame.Press(processor, i => i.leftKey = true);
@@ -531,7 +533,7 @@ namespace Startron.Tests
             TestGame.Press(processor, i => i.pKey = true);
             Assert.Equal(Text("warnRepairInsufficient"), ProgramState.warning);
             Assert.True(GameState.shipComponents[0]);
-            TestGame.Command(processor, "/give 130 12");
+            CargoBayUtil.Give(130, 12);
             int plating = CargoBayUtil.GetAmount(135);
             TestGame.Press(processor, i => i.spaceKey = true);
             Assert.False(GameState.shipComponents[0]);
@@ -552,7 +554,7 @@ namespace Startron.Tests
             Assert.NotEqual(convert, GameState.convertFuelToPetroop);
 
             // The addons below the five components: info
-            TestGame.Command(processor, "/iddqd");
+            AttributeUtil.Add(GameState.addons, Constant.ADDON_POSITION_GRABBER);
             TestGame.Press(processor, i => i.upKey = true);
             Assert.Equal(13, GameState.componentChoice);
             for (int i = 0; i < 6; i++)
@@ -614,7 +616,7 @@ namespace Startron.Tests
         public void TheReadyroomShowsTheInfoOfCollectedCollectiblesOnly()
         {
             Processor processor = Aboard();
-            TestGame.Command(processor, "/give 241");
+            AttributeUtil.Add(GameState.collectibles, 241);
             TestGame.Press(processor, i => i.mKey = true);
             TestGame.Press(processor, i => i.mKey = true);
             Assert.Equal(Room.ROOM_READYROOM, GameState.room);
@@ -633,7 +635,11 @@ namespace Startron.Tests
 
             // All fourteen collected pay out
             long chits = GameState.chits;
-            TestGame.Command(processor, "/idkfa");
+            for (int i = 240; i <= 253; i++)
+            {
+                AttributeUtil.Add(GameState.collectibles, (byte) i);
+            }
+            GameUtil.CheckCollectibles();
             Assert.Equal(chits + 25000, GameState.chits);
 
             TestGame.Press(processor, i => i.lKey = true);
@@ -734,7 +740,7 @@ namespace Startron.Tests
             // Next to a ship factory, f fits an addon from the cargo bay
             entity.SetGround(x, z, 0);
             entity.SetAir(x, z + 1, 214);
-            TestGame.Command(processor, "/give 146");
+            CargoBayUtil.Give(146);
             Select(processor, 146);
             TestGame.Press(processor, i => i.fKey = true);
             Assert.True(AttributeUtil.Contains(GameState.addons, 146));

@@ -334,7 +334,7 @@ namespace Startron.Tests
             Assert.Equal(Text("shopWontSell"), ProgramState.warning);
             Assert.Equal(chits, GameState.chits);
 
-            CommandUtil.ParseCommand("/give " + tile + " 3");
+            CargoBayUtil.Give(tile, 3);
             TestGame.Press(processor, i => { i.ctrl = true; i.backSpaceKey = true; });
             Assert.False(CargoBayUtil.Contains(tile));
             Assert.Equal(chits + 3 * ShopUtil.AdjustSellPrice(item.SellPrice, GameState.inEntity), GameState.chits);
@@ -404,7 +404,7 @@ namespace Startron.Tests
                 Assert.Equal(Text("warnOracots"), ProgramState.warning);
                 Assert.NotNull(GameState.conversation);
             }
-            CommandUtil.ParseCommand("/give 18 70");
+            CargoBayUtil.Give(18, 70);
             TestGame.Press(processor, i => i.eKey = true);
             Assert.Null(GameState.conversation);
             Assert.Equal(70 - cost, CargoBayUtil.GetAmount(18));
@@ -417,7 +417,7 @@ namespace Startron.Tests
             CargoBayUtil.Take(work.Resource, (short)CargoBayUtil.GetAmount(work.Resource));
             TestGame.Press(processor, i => i.hKey = true);
             Assert.Equal(Text("cannotHandIn"), ProgramState.warning);
-            CommandUtil.ParseCommand("/give " + work.Resource + " " + work.Quantity);
+            CargoBayUtil.Give(work.Resource, work.Quantity);
             long chits = GameState.chits;
             TestGame.Press(processor, i => i.hKey = true);
             Assert.Null(GameState.conversation);
@@ -523,7 +523,7 @@ namespace Startron.Tests
             Processor processor = TestGame.PlayCopy();
             Dock(processor, HomeStation());
             GameState.fine = 0;
-            CommandUtil.ParseCommand("/give 236 2");
+            CargoBayUtil.Give(236, 2);
             // bounties are put on the ships of the cosmos as its clock runs
             TestGame.TickUntil(processor, () => GameState.bounties.Count > 0, 60);
             Enter(processor, Key('i'), Room.ROOM_ADMINISTRATION);
@@ -581,7 +581,7 @@ namespace Startron.Tests
             Assert.False(AttributeUtil.Contains(GameState.addons, addon));
             TestGame.Press(processor, i => i.spaceKey = true);
             Assert.Equal(Text("purchaseAddon"), ProgramState.warning);
-            CommandUtil.ParseCommand("/give " + addon);
+            CargoBayUtil.Give(addon);
             TestGame.Press(processor, i => i.spaceKey = true);
             Assert.True(AttributeUtil.Contains(GameState.addons, addon));
             Assert.False(CargoBayUtil.Contains(addon));
@@ -592,7 +592,7 @@ namespace Startron.Tests
             // work
             TestGame.Press(processor, i => i.oKey = true);
             WorkOrder work = Constant.SALVAGE_YARD_WORK_TYPES[GameState.jobIndex];
-            CommandUtil.ParseCommand("/give " + work.Resource + " " + work.Quantity);
+            CargoBayUtil.Give(work.Resource, work.Quantity);
             long chits = GameState.chits;
             TestGame.Press(processor, i => i.hKey = true);
             Assert.Equal(chits + work.Reward, GameState.chits);

@@ -152,17 +152,6 @@ namespace Startron.Tests
             Tick(processor);
         }
 
-        /// <summary>A line typed into the captain's log (` opens it, ` closes it and runs a / command).</summary>
-        public static void Command(Processor processor, string command)
-        {
-            Press(processor, i => i.gravKey = true);
-            Assert.True(GameState.captainsLogOpen);
-            ProgramState.typedString = "";
-            Type(processor, command);
-            Press(processor, i => i.gravKey = true);
-            Assert.False(GameState.captainsLogOpen);
-        }
-
         public static string CosmosFile()
         {
             return ProgramState.resourcePath + "sav/" + GameState.cosmosName + ".cms";

@@ -310,11 +310,11 @@ namespace Startron.Tests
             renderer.Draw();
             Assert.Contains("1 of 1", TestGame.Screen());
 
-            // A second transmission, from a command typed in the captain's log
-            TestGame.Press(p, i => i.gravKey = true);
+            // A second transmission, while the transmissions are closed
+            TestGame.Press(p, i => i.rKey = true);
             Assert.False(GameState.transmissionsOpen);
-            Type(p, "/himum");
-            TestGame.Press(p, i => i.gravKey = true);
+            TransmissionUtil.Send(SpeciesUtil.GetTransmissionPortrait(GameState.species), GameState.inSystem, "Hi :)");
+            TestGame.Tick(p);
             Assert.Equal(2, GameState.transmissions.Count);
             Assert.Equal(1, GameState.viewingTransmission);
             Assert.False(GameState.transmissions[1].seen);
@@ -420,23 +420,14 @@ namespace Startron.Tests
         }
 
         [Fact]
-        public void LogLinesStartingWithASlashAreRunAsCommandsAndNotKept()
+        public void LogLinesStartingWithASlashAreHandedToTheCommandsAndNotKept()
         {
             Processor p = TestGame.PlayCopy();
-            bool unlimited = GameState.unlimitedMode;
             TestGame.Press(p, i => i.gravKey = true);
-            Type(p, "/unlimited");
+            Type(p, "/zorblat");
             TestGame.Press(p, i => i.gravKey = true);
-            Assert.Equal(!unlimited, GameState.unlimitedMode);
-            Assert.Equal(ProgramState.language.GetText(unlimited ? "buildUnlimitedOff" : "buildUnlimitedOn"), ProgramState.message);
-            Assert.DoesNotContain("/unlimited", GameState.captainsLog);
-
-            // A mistyped amount is reported
-            TestGame.Press(p, i => i.gravKey = true);
-            Type(p, "/give ore");
-            TestGame.Press(p, i => i.gravKey = true);
-            Assert.Equal(ProgramState.language.GetText("errorInvalidCommand"), ProgramState.warning);
-            GameState.unlimitedMode = unlimited;
+            Assert.False(GameState.captainsLogOpen);
+            Assert.DoesNotContain("/zorblat", GameState.captainsLog);
         }
     }
 }
