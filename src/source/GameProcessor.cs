@@ -304,6 +304,9 @@ namespace Game {
                     continue;
                 }
 
+                // each tile's production starts from a clear flood fill
+                FloodFillUtil.Reset();
+                GameState.cancelFlood = false;
                 ActiveTileUtil.ProcessTile(system, entity, entity.GetGround(activeTile.X, activeTile.Z), airTile, activeTile.X, activeTile.Z, emptyTile, systemLit, i, activeTile);
             }
         }

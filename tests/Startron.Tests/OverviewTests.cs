@@ -358,6 +358,9 @@ namespace Startron.Tests
             WalkTo(processor, x, z + dz);
             TestGame.Press(processor, i => i.spaceKey = true);
             Assert.Equal(109, body.GetGroundRaw(x, z + dz));
+            WalkTo(processor, x + dx, z + dz);
+            TestGame.Press(processor, i => i.spaceKey = true);
+            Assert.Equal(109, body.GetGroundRaw(x + dx, z + dz));
 
             int support = CargoBayUtil.GetAmount(132), plating = CargoBayUtil.GetAmount(134);
             ChooseBuild(processor, 105);
@@ -385,9 +388,16 @@ namespace Startron.Tests
             Assert.Equal(workers - 1, CargoBayUtil.GetAmount(97));
 
             // The sunlight absorber powers the conduit, the mine takes the power and the worker and fills the yard
+            Func<int, int, bool> mined = (tileX, tileZ) => TileUtil.IsMinable(body.GetAirRaw(tileX, tileZ)) || body.GetAirRaw(tileX, tileZ) == 144 || body.GetAirRaw(tileX, tileZ) == 230;
             TestGame.TickUntil(processor, () => StoryState.suppliedMineFlag);
-            Assert.True(TileUtil.IsMinable(body.GetAirRaw(x, z + dz)) || body.GetAirRaw(x, z + dz) == 144 || body.GetAirRaw(x, z + dz) == 230);
+            Assert.True(mined(x, z + dz) ^ mined(x + dx, z + dz));
             Assert.NotEqual(97, body.GetAirRaw(x + dx, z));
+
+            // The conduit holds power again, and a second worker fills the rest of the yard
+            TestGame.TickUntil(processor, () => body.GetAirRaw(x - dx, z) == 127);
+            TestGame.Press(processor, i => i.vKey = true);
+            Assert.Equal(workers - 2, CargoBayUtil.GetAmount(97));
+            TestGame.TickUntil(processor, () => mined(x, z + dz) && mined(x + dx, z + dz));
 
             WalkTo(processor, x, z);
             TestGame.Press(processor, i => i.gKey = true);
