@@ -524,6 +524,12 @@ namespace Startron.Tests
             long chits = GameState.chits;
             TestGame.Press(processor, i => i.pKey = true);
             UntilPlayersGo(processor, SpacejackConstant.PHASE_DRAW);
+            // The two players after the player hold an ace and a king: with 21 neither folds before the player's bet
+            for (int player = 1; player <= 2; player++)
+            {
+                SpacejackGameState.hands[player][0].face = (byte) (13 * player);
+                SpacejackGameState.hands[player][1].face = (byte) (13 * player + 12);
+            }
             TestGame.Press(processor, i => i.eKey = true);
             UntilPlayersGo(processor, SpacejackConstant.PHASE_BET);
             Assert.Equal(SpacejackConstant.PHASE_BET, SpacejackGameState.phase);
