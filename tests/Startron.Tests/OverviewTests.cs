@@ -174,8 +174,23 @@ namespace Startron.Tests
                     }
                 }
             }
-            entityIndex = x = z = 0;
-            return false;
+            // Seldom a generated home system has none: one is laid on the nearest body
+            entityIndex = HomeBodies().FirstOrDefault();
+            x = z = 5;
+            if (entityIndex == 0)
+            {
+                return false;
+            }
+            Entity nearest = GameState.systems[0].entities[entityIndex];
+            for (int i = 0; i < size; i++)
+            {
+                for (int j = 0; j < size; j++)
+                {
+                    nearest.SetGroundRaw(x + i, z + j, 98);
+                    nearest.SetAirRaw(x + i, z + j, 0);
+                }
+            }
+            return true;
         }
 
         /// <summary>With the build menu open: chooses the template, walks to the tile and builds (space).</summary>

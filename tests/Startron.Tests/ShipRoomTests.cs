@@ -620,6 +620,7 @@ namespace Startron.Tests
             TestGame.Press(processor, i => i.mKey = true);
             TestGame.Press(processor, i => i.mKey = true);
             Assert.Equal(Room.ROOM_READYROOM, GameState.room);
+            Still(processor);
             Assert.Equal(0, GameState.lookingAtCollectible);
 
             TestGame.Press(processor, i => i.iKey = true);
