@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using Game;
+using Game.Spacejack;
 using Xunit;
 using Type = Game.Type;
 
@@ -432,8 +433,10 @@ namespace Startron.Tests
             Assert.Equal(Room.ROOM_BAR, GameState.room);
             TestGame.Press(processor, i => i.pKey = true);
             Assert.Equal(Room.ROOM_SPACEJACK_2_GAME, GameState.room);
-            // the table lets go once the dealer has walked in
-            TestGame.TickUntil(processor, () => { TestGame.Press(processor, i => i.lKey = true); return GameState.room == Room.ROOM_BAR; }, 20);
+            // the table lets go once its intro has played
+            TestGame.TickUntil(processor, () => SpacejackGameState.mode == SpacejackConstant.MODE_GAME, 20);
+            TestGame.Press(processor, i => i.lKey = true);
+            Assert.Equal(Room.ROOM_BAR, GameState.room);
             Leave(processor);
         }
 
