@@ -478,7 +478,7 @@ namespace Game
                     {
                         if (GameState.player3dLookingAtX == ShipMap.QUARTERS_MAP[k, ShipMap.QUARTERS_MAP_COLUMN_X] && GameState.player3dLookingAtZ == ShipMap.QUARTERS_MAP[k, ShipMap.QUARTERS_MAP_COLUMN_Y] && GameState.crewMembers[ShipMap.QUARTERS_MAP[k, ShipMap.QUARTERS_MAP_CREW_ITEM]] != null)
                         {
-                            UiDrawUtil.DrawButton(CrewUtil.GetName(GameState.crewMembers[k]), ProgramState.actionInterfaceColour, x, y);
+                            UiDrawUtil.DrawButton(CrewUtil.GetName(GameState.crewMembers[ShipMap.QUARTERS_MAP[k, ShipMap.QUARTERS_MAP_CREW_ITEM]]), ProgramState.actionInterfaceColour, x, y);
                             break;
                         }
                     }
