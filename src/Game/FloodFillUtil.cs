@@ -49,7 +49,7 @@ namespace Game
             if (ProgramState.recursion >= 5000)
             {
                 ProgramUtil.Warn(ProgramState.language.GetText("errorRecursion"));
-                ProgramState.recursion = 0;
+                ProgramState.recursion--;
                 return;
             }
 
@@ -98,7 +98,7 @@ namespace Game
             if (ProgramState.recursion >= 5000)
             {
                 ProgramUtil.Warn(ProgramState.language.GetText("errorRecursion"));
-                ProgramState.recursion = 0;
+                ProgramState.recursion--;
                 return;
             }
 
