@@ -361,8 +361,8 @@ namespace Startron.Tests
             Processor processor = TestGame.PlayCopy();
             GameState.ships[GameState.shipCount++] = new Ship(ShipUtil.GenerateName(), 3, 2, GameState.engineColour, GameState.cosmosPosX, GameState.cosmosPosZ,
                 GameState.systemPosX, GameState.systemPosZ, GameState.bodyPosX, GameState.bodyPosZ, true);
-            // a hail is answered only while a transmission is in view
-            TransmissionUtil.Send(SpeciesUtil.GetTransmissionPortrait(GameState.species), GameState.inSystem, "Hi :)");
+            // a hail is answered also with no transmission in view
+            GameState.transmissions.Clear();
             Ship ship = GameState.ships[GameState.shipCount - 1];
             Enter(processor, i => i.bKey = true, Room.ROOM_BRIDGE);
             for (int i = 0; i < 3 && GameState.bridgeInterface != 2; i++)
@@ -389,7 +389,9 @@ namespace Startron.Tests
             TestGame.Press(processor, i => i.uKey = true);
             Assert.Equal(Constant.FACTION_CREW, ship.faction);
 
-            // Orders: new, type, active, move, delete
+            // Orders: ↑ with none, then new, type, active, move, delete
+            ship.orders.Clear();
+            TestGame.Press(processor, i => i.ctrlUpKey = true);
             int orders = ship.orders.Count;
             TestGame.Press(processor, i => i.nKey = true);
             Assert.Equal(orders + 1, ship.orders.Count);

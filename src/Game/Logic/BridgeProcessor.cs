@@ -1053,7 +1053,7 @@ namespace Game {
                                             ship.orders[ship.orders.Count - 1] = order;
                                         }
 
-                                        GameState.selectedOrder = ship.orders.Count - 1;
+                                        GameState.selectedOrder = Math.Max(0, ship.orders.Count - 1);
                                     }
                                     break;
                                 case 7:
@@ -1316,7 +1316,7 @@ namespace Game {
                             transmission = ProgramState.language.GetText("pilotTransmissionResource", ship.name, ProgramState.language.GetTileName(tileType), entity.name, system.name);
                             current = TransmissionUtil.GetCurrent();
 
-                            if (current != null && !current.text.Equals(transmission)) {
+                            if (current == null || !current.text.Equals(transmission)) {
                                 ShipUtil.AddBridgeChat(ProgramState.language.GetText("hailedTransmission"), Constant.CREW_POSITION_NONE);
                                 TransmissionUtil.Send(SpeciesUtil.GetPortrait(ship.species), systemIndex, entityIndex, transmission);
                             }
@@ -1330,7 +1330,7 @@ namespace Game {
             transmission = ProgramState.language.GetText("pilotTransmissionNoResource", ship.name);
             current = TransmissionUtil.GetCurrent();
 
-            if (current != null && !current.text.Equals(transmission)) {
+            if (current == null || !current.text.Equals(transmission)) {
                 ShipUtil.AddBridgeChat(ProgramState.language.GetText("hailedTransmission"), Constant.CREW_POSITION_NONE);
                 TransmissionUtil.Send(SpeciesUtil.GetPortrait(ship.species), GameState.inSystem, transmission);
             }
@@ -1405,7 +1405,7 @@ namespace Game {
 
                                     current = TransmissionUtil.GetCurrent();
 
-                                    if (current != null && !current.text.Equals(transmission)) {
+                                    if (current == null || !current.text.Equals(transmission)) {
                                         ShipUtil.AddBridgeChat(ProgramState.language.GetText("hailedTransmission"), Constant.CREW_POSITION_NONE);
                                         TransmissionUtil.Send(SpeciesUtil.GetPortrait(ship.species), systemIndex, pos, transmission);
                                     }
@@ -1414,7 +1414,7 @@ namespace Game {
                                     transmission = ProgramState.language.GetText("pilotTransmissionGuttelus", ship.name);
                                     current = TransmissionUtil.GetCurrent();
 
-                                    if (current != null && !current.text.Equals(transmission)) {
+                                    if (current == null || !current.text.Equals(transmission)) {
                                         ShipUtil.AddBridgeChat(ProgramState.language.GetText("hailedTransmission"), Constant.CREW_POSITION_NONE);
                                         TransmissionUtil.Send(SpeciesUtil.GetPortrait(ship.species), systemIndex, pos, transmission);
                                     }
@@ -1423,7 +1423,7 @@ namespace Game {
                                     transmission = ProgramState.language.GetText("pilotTransmissionDrengelus", ship.name);
                                     current = TransmissionUtil.GetCurrent();
 
-                                    if (current != null && !current.text.Equals(transmission)) {
+                                    if (current == null || !current.text.Equals(transmission)) {
                                         ShipUtil.AddBridgeChat(ProgramState.language.GetText("hailedTransmission"), Constant.CREW_POSITION_NONE);
                                         TransmissionUtil.Send(SpeciesUtil.GetPortrait(ship.species), systemIndex, pos, transmission);
                                     }
@@ -1432,7 +1432,7 @@ namespace Game {
                                     transmission = ProgramState.language.GetText("pilotTransmissionSpores", ship.name, system.name);
                                     current = TransmissionUtil.GetCurrent();
 
-                                    if (current != null && !current.text.Equals(transmission)) {
+                                    if (current == null || !current.text.Equals(transmission)) {
                                         ShipUtil.AddBridgeChat(ProgramState.language.GetText("hailedTransmission"), Constant.CREW_POSITION_NONE);
                                         TransmissionUtil.Send(SpeciesUtil.GetPortrait(ship.species), systemIndex, pos, transmission);
                                     }
@@ -1448,7 +1448,7 @@ namespace Game {
             transmission = ProgramState.language.GetText("pilotTransmissionNoEntity", ship.name);
             current = TransmissionUtil.GetCurrent();
 
-            if (current != null && !current.text.Equals(transmission)) {
+            if (current == null || !current.text.Equals(transmission)) {
                 ShipUtil.AddBridgeChat(ProgramState.language.GetText("hailedTransmission"), Constant.CREW_POSITION_NONE);
                 TransmissionUtil.Send(SpeciesUtil.GetPortrait(ship.species), GameState.inSystem, transmission);
             }
@@ -1467,7 +1467,7 @@ namespace Game {
             } else {
                 string transmission = ProgramState.language.GetText("pirateClue");
 
-                if (current != null && !current.text.Equals(transmission)) {
+                if (current == null || !current.text.Equals(transmission)) {
                     ShipUtil.AddBridgeChat(ProgramState.language.GetText("hailedTransmission"), Constant.CREW_POSITION_NONE);
                     TransmissionUtil.Send(SpeciesUtil.GetPortrait(ship.species), transmission);
 
