@@ -63,7 +63,7 @@ namespace Game
             foreach (System system in GameState.systems) if (system != null) system.CheckForEntityRemovals();
             try
             {
-                using (StreamWriter file = new StreamWriter(ProgramState.resourcePath + "sav/" + GameState.cosmosName + ".cms"))
+                using (StreamWriter file = new StreamWriter(ProgramState.resourcePath + "sav/" + GameState.cosmosName + ".cms.tmp"))
                 {
                     file.WriteLine("version:v0.153");
                     file.WriteLine("originalVersion:" + (GameState.originalVersion == null ? "v0.153" : GameState.originalVersion));
@@ -167,6 +167,8 @@ namespace Game
 
                     foreach (Ship ship in GameState.ships) if (ship != null) ObfuscateLine(file, ship.Serialise());
                 }
+                File.Copy(ProgramState.resourcePath + "sav/" + GameState.cosmosName + ".cms.tmp", ProgramState.resourcePath + "sav/" + GameState.cosmosName + ".cms", true);
+                File.Delete(ProgramState.resourcePath + "sav/" + GameState.cosmosName + ".cms.tmp");
             }
             catch (ArgumentOutOfRangeException) { ProgramUtil.Warn(ProgramState.language.GetText("warnSaveFail")); }
             catch (IndexOutOfRangeException) { ProgramUtil.Warn(ProgramState.language.GetText("warnSaveFail")); }
