@@ -492,7 +492,7 @@ namespace Game
 
                 for (int i = -2; i <= 3; i++)
                 {
-                    int index = GameState.menuChoice + i;
+                    int index = ((GameState.menuChoice + i) % shopItems.GetLength(0) + shopItems.GetLength(0)) % shopItems.GetLength(0);
                     if (index < 0)
                     {
                         index += shopItems.GetLength(0);
