@@ -270,11 +270,13 @@ namespace Game {
 
 			SystemUtil.CheckVisitingSystem(system);
 
-			system.visited = true;
-			GameState.visitedSystems++;
+			if (!system.visited) {
+				system.visited = true;
+				GameState.visitedSystems++;
 
-			if (GameState.visitedSystems == 64) {
-				GameState.headline = ProgramState.language.GetText("eventGrogReveal");
+				if (GameState.visitedSystems == 64) {
+					GameState.headline = ProgramState.language.GetText("eventGrogReveal");
+				}
 			}
 		}
 
