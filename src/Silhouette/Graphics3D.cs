@@ -534,7 +534,7 @@ namespace Game
 
         private static void AddShardToOpaqueBuffer(int distance, int textureX, int textureId, int height, int drawX)
         {
-            if (drawX < ProgramState.doubleScreenX && distance < opaqueBuffer[drawX].Distance)
+            if (drawX >= 0 && drawX < ProgramState.doubleScreenX && distance < opaqueBuffer[drawX].Distance)
             {
                 opaqueBuffer[drawX] = new BufferedShard(distance, textureX, textureId, height, drawX);
             }
@@ -542,7 +542,7 @@ namespace Game
 
         private static void AddShardToAlphaBuffer(int distance, int textureX, int textureId, int height, int drawX)
         {
-            if (GameState.alphaShardIndex < 4096 && distance < opaqueBuffer[drawX].Distance)
+            if (GameState.alphaShardIndex < 4096 && drawX >= 0 && drawX < ProgramState.doubleScreenX && distance < opaqueBuffer[drawX].Distance)
             {
                 alphaBuffer[GameState.alphaShardIndex] = new BufferedShard(distance, textureX, textureId, height, drawX);
                 GameState.alphaShardIndex++;
@@ -730,7 +730,7 @@ namespace Game
                     double interp = (double)x / screenWidth;
                     double fos_x = (y2 - y0) * interp + y0;
                     double fos_y = (y3 - y1) * interp + y1;
-                    if (fos_x >= 0 && fos_y >= 0 && fos_x < numberOfTilesX * 8d && fos_y < numberOfTilesY * 8d)
+                    if (fos_x >= 0 && fos_y >= 0 && fos_x < numberOfTilesY * 8d && fos_y < numberOfTilesX * 8d)
                     {
                         int tileX = (int)(fos_x / 8);
                         int tileY = (int)(fos_y / 8);
