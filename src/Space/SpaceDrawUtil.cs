@@ -765,7 +765,7 @@ namespace Game {
                         targetLitAngle += 360;
                     }
                     detailBuffer[48 + scrX, 64 + scrZ] = (angle > targetLitAngle - 90 && angle < targetLitAngle + 90) ? (byte) 1 : (byte) 2;
-                    if (scrZ < 0) {
+                    if (scrZ < 0 && (int) (64 + scrZ * 1.5) >= 0) {
                         detailBuffer[48 + scrX, (int) (64 + scrZ * 1.5)] = (angle > targetLitAngle - 90 && angle < targetLitAngle + 90) ? (byte) 1 : (byte) 2;
                         detailBuffer[48 + scrX, (int) (64 + scrZ * 1.5) + 1] = (angle > targetLitAngle - 90 && angle < targetLitAngle + 90) ? (byte) 1 : (byte) 2;
                     }
