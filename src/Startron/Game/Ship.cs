@@ -389,6 +389,8 @@ namespace Game {
                                 if(ActiveTileUtil.AirTileTypeIsActive((byte)cargoType)) {
                                     GameState.activeTilesDirty = true;
                                 }
+                                cargoType = 0;
+                                cargoAmount = 0;
                             } else if(warnings && (faction == 4 || ProgramState.showDebug)) {
                                 ProgramUtil.Warn(ProgramState.language.GetText("shipBlockedBeam", this.name, entity.name));
                             }
