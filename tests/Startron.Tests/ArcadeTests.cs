@@ -586,6 +586,19 @@ namespace Startron.Tests
             long won = PlayRiggedHand(processor, new[] { new byte[] { 39, 51 }, new byte[] { 9, 25 }, new byte[] { 8, 24 }, new byte[] { 7, 23 } }, false);
             Assert.Equal(SpacejackConstant.PLAYER, SpacejackGameState.winner);
             Assert.Equal(SpacejackGameState.winPot - 2 * SpacejackConstant.BET_INCREMENT - SpacejackGameState.last0Bet, won);
+
+            // Two aces make 12 where 22 would bust
+            SpacejackGameState.hands[SpacejackConstant.PLAYER][1].face = 13;
+            Assert.Equal(12, SpacejackUtil.GetClosestTotal(SpacejackUtil.GetTotalsWithAces(SpacejackGameState.hands[SpacejackConstant.PLAYER])));
+
+            // Tied 21s go to the highest ace, the player's spade here; tied 20s without aces to the suits, spades first
+            foreach ((byte[] player, byte[] left, int winner) in new (byte[], byte[], int)[] { (new byte[] { 39, 51 }, new byte[] { 0, 12 }, SpacejackConstant.PLAYER), (new byte[] { 9, 12 }, new byte[] { 48, 51 }, 1) })
+            {
+                TestGame.Press(processor, i => i.spaceKey = true);
+                SpacejackGameState.round = 0; // the player's round again
+                PlayRiggedHand(processor, new[] { player, left, new byte[] { 8, 24 }, new byte[] { 7, 23 } }, false);
+                Assert.Equal(winner, SpacejackGameState.winner);
+            }
         }
     }
 }

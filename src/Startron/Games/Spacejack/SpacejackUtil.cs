@@ -350,6 +350,11 @@ class SpacejackUtil
                                             break;
                                     }
 
+                                    numberOfAces[winners[i]]++;
+                                }
+
+                                if (card != null)
+                                {
                                     if (card.face <= 12)
                                     {
                                         kickerValue[winners[i]] += 1;
@@ -366,14 +371,12 @@ class SpacejackUtil
                                     {
                                         kickerValue[winners[i]] += 1000;
                                     }
-
-                                    numberOfAces[winners[i]]++;
                                 }
                             }
                         }
 
                         byte bestWinner = 5;
-                        byte mostAces = numberOfAces[0];
+                        byte mostAces = 0;
 
                         for (byte i = 0; i < 4; i++)
                         {
@@ -384,7 +387,7 @@ class SpacejackUtil
                             }
                             else if (numberOfAces[i] == mostAces)
                             {
-                                break;
+                                bestWinner = 5;
                             }
                         }
 
@@ -393,7 +396,7 @@ class SpacejackUtil
                             if (foundAce)
                             {
 
-                                byte aceMostHighs = numberOfAcesHigh[0];
+                                byte aceMostHighs = 0;
 
                                 for (byte i = 0; i < 4; i++)
                                 {
@@ -407,7 +410,7 @@ class SpacejackUtil
                             }
                             else
                             {
-                                bestWinner = 0;
+                                bestWinner = winners[0];
 
                                 int highestKicker = kickerValue[bestWinner];
 
@@ -702,7 +705,7 @@ class SpacejackUtil
 
         foreach (var total in totals)
         {
-            var thisDifference = Math.Abs(total - 21);
+            var thisDifference = total > 21 ? total : 21 - total;
 
             if (thisDifference < difference)
             {
