@@ -303,12 +303,15 @@ namespace Startron.Tests
         }
 
         [Fact]
-        public void QuitFromAnyMenuWindowWritesTheConfigAndEnds()
+        public void QInAMenuWindowGoesBackAndInTheMenuQuitsWritingTheConfigAndEnds()
         {
             Processor processor = Menu();
             TestGame.Press(processor, i => i.oKey = true);
             TestGame.Press(processor, i => i.qKey = true);
+            Assert.Equal(MenuModes.START, ProgramState.menuMode);
+            Assert.Equal(ProgramMode.MENU, (int) ProgramState.mode);
 
+            TestGame.Press(processor, i => i.qKey = true);
             Assert.Equal(ProgramMode.EXIT, (int) ProgramState.mode);
             Assert.True(File.Exists(ProgramState.resourcePath + "startron.cfg"));
         }

@@ -65,8 +65,12 @@ namespace Game
 			{
 				startTime = ProgramUtil.GetMillis();
 			}
+			var menuModeBefore = ProgramState.menuMode;
 			ProcessMenuInput();
-			ProcessGeneralInput();
+			if (menuModeBefore == 0)
+			{
+				ProcessGeneralInput();
+			}
 			ProcessTimers();
 		}
 
