@@ -1024,7 +1024,7 @@ namespace Game {
 				if (startY == endY) {
 					DrawCharacter (colour, character, startX, startY);
 				} else {
-					for (int y = startY; y < endY; y++) {
+					for (int y = Math.Min (startY, endY); y < Math.Max (startY, endY); y++) {
 						DrawCharacter (colour, character, startX, y);
 					}
 				}
@@ -1033,7 +1033,7 @@ namespace Game {
 
 			// Detect Horizontal lines
 			if (startY == endY) {
-				for (int x = startX; x < endX; x++) {
+				for (int x = Math.Min (startX, endX); x < Math.Max (startX, endX); x++) {
 					DrawCharacter (colour, character, x, startY);
 				}
 				return;
@@ -1070,7 +1070,7 @@ namespace Game {
 				if (startY == endY) {
 					DrawCharacter (colour, character, startX, startY);
 				} else {
-					for (int y = startY; y < endY; y+= separation) {
+					for (int y = Math.Min (startY, endY); y < Math.Max (startY, endY); y+= separation) {
 						DrawCharacter (colour, character, startX, y);
 					}
 				}
@@ -1079,7 +1079,7 @@ namespace Game {
 
 			// Detect Horizontal lines
 			if (startY == endY) {
-				for (int x = startX; x < endX; x += separation) {
+				for (int x = Math.Min (startX, endX); x < Math.Max (startX, endX); x += separation) {
 					DrawCharacter (colour, character, x, startY);
 				}
 				return;
