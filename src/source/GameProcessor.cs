@@ -219,7 +219,7 @@ namespace Game {
         private void Quit() {
             beeper.BeepAcknowledge();
             ProgramState.showQuitPrompt = false;
-            if (WriteUtil.saveThread.Status != TaskStatus.Running) {
+            if (WriteUtil.saveThread.Status == TaskStatus.Created || WriteUtil.saveThread.IsCompleted) {
                 WriteUtil.saveThread = WriteUtil.GetNewSaveThread();
                 WriteUtil.saveThread.Start();
             }
@@ -397,7 +397,7 @@ namespace Game {
         /// </summary>
         private void ProcessAutosaveTimer(long currentTime) {
             if (ProgramState.autosaveInterval > 10000 && currentTime - ProgramState.lastAutosaveUpdate > ProgramState.autosaveInterval) {
-                if (WriteUtil.saveThread.Status != TaskStatus.Running) {
+                if (WriteUtil.saveThread.Status == TaskStatus.Created || WriteUtil.saveThread.IsCompleted) {
                     WriteUtil.saveThread = WriteUtil.GetNewSaveThread();
                     WriteUtil.saveThread.Start();
                 }
