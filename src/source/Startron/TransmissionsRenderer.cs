@@ -97,7 +97,7 @@ namespace Game
             Graphics2D.DrawRoundedBox(0, x + 1, y + 3, x + 9, y + 7);
             Graphics2D.DrawRoundedBox(0, x + 10, y + 3, x + 64, y + 6);
             Graphics2D.DrawText(ProgramState.language.GetText("noTransmissions"), x + 11, y + 4);
-            Graphics2D.DrawText(ProgramState.language.GetText("transmission", GameState.viewingTransmission, GameState.transmissions.Count), x + 10, y + 7);
+            Graphics2D.DrawText(ProgramState.language.GetText("transmission", GameState.viewingTransmission, GameState.transmissions == null ? 0 : GameState.transmissions.Count), x + 10, y + 7);
         }
     }
 }
