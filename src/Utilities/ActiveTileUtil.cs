@@ -92,7 +92,7 @@ namespace Game {
       ++ProgramState.recursion;
       if (ProgramState.recursion >= 5000) {
         ProgramUtil.Warn(ProgramState.language.GetText("errorRecursion"));
-        ProgramState.recursion = 0;
+        --ProgramState.recursion;
       } else {
         int index1 = leftMostIndex;
         int index2 = rightMostIndex;
