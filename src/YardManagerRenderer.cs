@@ -53,7 +53,7 @@ namespace Game
                     int itemIndex;
 
                 
-                    itemIndex = GameState.menuChoice + i;
+                    itemIndex = ((GameState.menuChoice + i) % GameState.currentMenu.GetLength(0) + GameState.currentMenu.GetLength(0)) % GameState.currentMenu.GetLength(0);
                     if (itemIndex < 0)
                     {
                         itemIndex += GameState.currentMenu.GetLength(0);
