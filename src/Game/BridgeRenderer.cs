@@ -892,23 +892,23 @@ namespace Game
                             details = details.Substring(0, 53) + "...";
                         }
 
-                        bool selrct = GameState.movingOrder && count == GameState.selectedOrder;
+                        bool moving = GameState.movingOrder && count == GameState.selectedOrder;
                         if (ship.orderIndex == count)
                         {
                             if (ship.active)
                             {
                                 UiDrawUtil.DrawSpinner(x + 2, y + 1 + pos);
-                                Graphics2D.DrawColouredText(details, selrct ? (short)4 : (short)10, x + (selrct ? 4 : 3), y + 1 + pos);
+                                Graphics2D.DrawColouredText(details, moving ? (short)4 : (short)10, x + (moving ? 4 : 3), y + 1 + pos);
                             }
                             else
                             {
                                 Graphics2D.DrawCharacter((short)15, 'X', x + 2, y + 1 + pos);
-                                Graphics2D.DrawColouredText(details, selrct ? (short)4 : (short)1, x + (selrct ? 4 : 3), y + 1 + pos);
+                                Graphics2D.DrawColouredText(details, moving ? (short)4 : (short)1, x + (moving ? 4 : 3), y + 1 + pos);
                             }
                         }
                         else
                         {
-                            Graphics2D.DrawColouredText(details, selrct ? (short)4 : (short)15, x + (selrct ? 4 : 3), y + 1 + pos);
+                            Graphics2D.DrawColouredText(details, moving ? (short)4 : (short)15, x + (moving ? 4 : 3), y + 1 + pos);
                         }
 
                         if (count == GameState.selectedOrder)

@@ -511,7 +511,7 @@ namespace Game {
 			for(int i = 0; i < system.entities.Length; i++) {
 				Entity entity = system.entities[i];
 				if(entity != null) {
-					bool isMarauda = EntityUtil.IsPirateStation(system, entity);
+					bool isPirateStation = EntityUtil.IsPirateStation(system, entity);
 					Constant.ENTITY_CHARACTERS.TryGetValue(entity.type, out char selectorCharacter);
 					short selectorColour = 15;
 					switch(entity.type) {
@@ -605,7 +605,7 @@ namespace Game {
 						}
 					}
 					Graphics2D.DrawCharacter(
-						isMarauda && GameState.tileFrame == 0 ? (short) 4 : selectorColour,
+						isPirateStation && GameState.tileFrame == 0 ? (short) 4 : selectorColour,
 						selectorCharacter,
 						ProgramState.screenWidth - 4 - (entity.name.Length) - 1,
 						y + 3 + i
