@@ -53,12 +53,12 @@ namespace Game
                     int itemIndex;
 
                 
-                    itemIndex = ((GameState.menuChoice + i) % GameState.currentMenu.GetLength(0) + GameState.currentMenu.GetLength(0)) % GameState.currentMenu.GetLength(0);
-                    if (itemIndex < 0)
+                    itemIndex = GameState.menuChoice + i;
+                    while (itemIndex < 0)
                     {
                         itemIndex += GameState.currentMenu.GetLength(0);
                     }
-                    if (itemIndex >= GameState.currentMenu.GetLength(0))
+                    while (itemIndex >= GameState.currentMenu.GetLength(0))
                     {
                         itemIndex -= GameState.currentMenu.GetLength(0);
                     }

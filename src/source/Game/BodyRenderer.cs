@@ -1165,11 +1165,11 @@ namespace Game {
             Graphics2D.DrawRoundedBox(Constant.BLACK, boxEndX - 22, boxStartY + 3, boxEndX - 2, boxStartY + 11);
             if (GameState.currentMenu != null) {
                 for (int i = -2; i <= 3; i++) {
-                    int temp = ((GameState.menuChoice + i) % GameState.currentMenu.GetLength(0) + GameState.currentMenu.GetLength(0)) % GameState.currentMenu.GetLength(0);
-                    if (temp < 0) {
+                    int temp = GameState.menuChoice + i;
+                    while (temp < 0) {
                         temp += GameState.currentMenu.GetLength(0);
                     }
-                    if (temp >= GameState.currentMenu.GetLength(0)) {
+                    while (temp >= GameState.currentMenu.GetLength(0)) {
                         temp -= GameState.currentMenu.GetLength(0);
                     }
                     short itemId = (short) GameState.currentMenu[temp].ItemId;

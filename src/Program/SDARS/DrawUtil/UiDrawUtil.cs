@@ -492,13 +492,13 @@ namespace Game
 
                 for (int i = -2; i <= 3; i++)
                 {
-                    int index = ((GameState.menuChoice + i) % shopItems.GetLength(0) + shopItems.GetLength(0)) % shopItems.GetLength(0);
-                    if (index < 0)
+                    int index = GameState.menuChoice + i;
+                    while (index < 0)
                     {
                         index += shopItems.GetLength(0);
                     }
 
-                    if (index >= shopItems.GetLength(0))
+                    while (index >= shopItems.GetLength(0))
                     {
                         index -= shopItems.GetLength(0);
                     }
