@@ -93,6 +93,7 @@ namespace Startron.Tests
             // the movement timer's next pass (50 ms) looks at what the player faces
             DateTime end = DateTime.Now.AddMilliseconds(60);
             TestGame.TickUntil(processor, () => DateTime.Now > end);
+            TestGame.Tick(processor);
         }
 
         static bool OpenAround(Entity entity, int x, int z)

@@ -103,6 +103,7 @@ namespace Startron.Tests
         {
             DateTime end = DateTime.Now.AddMilliseconds(60);
             TestGame.TickUntil(processor, () => DateTime.Now > end);
+            TestGame.Tick(processor);
         }
 
         /// <summary>l or Esc in a facility: back in the hall.</summary>
