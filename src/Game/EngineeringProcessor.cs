@@ -113,7 +113,17 @@ namespace Game {
 
 				if (Sdars.GetAction(Sdars.ENGINEERING_CONTEXT_MENU) == Constant.ACTIONS_ENGINEERING_CONTEXT_MENU_ATTACH) {
 					if (ActionUtil.CanPerform(Constant.SHIP_COMPONENTS_ADDON_CORE)) {
-						AttributeUtil.Remove(GameState.addons, GameState.addons[GameState.componentChoice - Constant.SHIP_COMPONENTS_NUM_COMPONENTS]);
+						beeper.BeepAcknowledge();
+						byte addon = GameState.addons[GameState.componentChoice - Constant.SHIP_COMPONENTS_NUM_COMPONENTS];
+						AttributeUtil.Remove(GameState.addons, addon);
+						for (int i = 0; i < 9; i++) {
+							int x = playerTileX - 1 + i % 3;
+							int z = playerTileZ - 1 + i / 3;
+							if (x >= 0 && x < entity.GetWidth() && z >= 0 && z < entity.GetEditableDepth() && entity.GetAir(x, z) == Constant.ADDONS_CONTENT_EMPTY_SPACE) {
+								entity.SetAir(x, z, addon);
+								break;
+							}
+						}
 					} else {
 						ActionUtil.FlagCannotPerform(beeper);
 					}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Game;
 using Xunit;
 
@@ -581,6 +582,9 @@ namespace Startron.Tests
             Enter(processor, i => i.eKey = true, Room.ROOM_ENGINEERING);
             TestGame.Press(processor, i => i.mKey = true);
             Assert.False(AttributeUtil.Contains(GameState.addons, addon));
+            // and leaves it on the body beside the ship
+            int[] around = { -1, 0, 1 };
+            Assert.Contains(addon, around.SelectMany(a => around.Select(b => home.GetAir(GameState.bodyPosX + 128 + (GameState.flipSide ? 128 : 0) + a, GameState.bodyPosZ + 32 + b))));
 
             TestGame.Press(processor, i => i.lKey = true);
             Assert.Equal(Room.ROOM_INTERIOR_GUI, GameState.room);
@@ -726,6 +730,18 @@ namespace Startron.Tests
             TestGame.Press(processor, i => i.spaceKey = true);
             Assert.Equal(count - 1, GameState.cargoBay[1, 1]);
             Assert.StartsWith(Text("beamedDown", ProgramState.language.GetTileName(tile), 1), ProgramState.message);
+            // Lithrogen or molten rock ground takes practically anything, onto its air layer
+            entity.SetGround(x, z, 1);
+            entity.SetAir(x, z, 0);
+            CargoBayUtil.Give(tile);
+            TestGame.Press(processor, i => i.spaceKey = true);
+            Assert.Equal(count - 1, GameState.cargoBay[1, 1]);
+            Assert.Equal(tile, entity.GetAir(x, z));
+            // but not onto a tile that is taken
+            entity.SetAir(x, z, 214);
+            TestGame.Press(processor, i => i.spaceKey = true);
+            Assert.Equal(count - 1, GameState.cargoBay[1, 1]);
+            Assert.Equal(214, entity.GetAir(x, z));
 
             // Standing over a yard, f fills it with the whole stack
             entity.SetGround(x, z, GameConstants.TILE_TELEPAD);
