@@ -351,7 +351,7 @@ internal class CargoBayUtil
             }
 
             // Allow practically anything on grass or sand
-            else if (entity.GetGround(x, z) is 1 or 20)
+            else if (entity.GetGround(x, z) is 1 or 20 && TileUtil.IsPassable(airTile) && airTile != 218)
             {
                 beeper.BeepAcknowledge();
                 byte resource = (byte)GameState.cargoBay[slot, 0];
@@ -370,7 +370,12 @@ internal class CargoBayUtil
                 ProgramState.lastMessageResource = resource;
 
                 ProgramUtil.Message(ProgramState.language.GetText("beamedDown", ProgramState.language.GetTileName(resource), ProgramState.messageQuantity));
+                entity.SetAir(x, z, resource);
                 Take(resource);
+                if (ActiveTileUtil.AirTileTypeIsActive(resource))
+                {
+                    GameState.activeTilesDirty = true;
+                }
             }
 
             // Special case spore to conditionally drop to ground or air
